@@ -1,0 +1,86 @@
+using System.Collections;
+using System.Collections.Generic;
+using DG.Tweening;
+using UnityEngine;
+
+namespace Game
+{
+    public class FxBird : ViewBase
+    {
+        protected UIButton btnBird;
+        protected RectTransform path;
+        protected GameObject bird;
+
+        Vector3[] _pathList;
+        float _cooldownTime = 20;
+        float _moveTime = 25;
+        protected override void OnCreateOver()
+        {
+            base.OnCreateOver();
+            btnBird = this.FindUI<UIButton>("btn_bird");
+            path = this.FindUI<RectTransform>("path");
+            bird = this.FindObj<GameObject>("bird");
+        }
+
+        public override void Init()
+        {
+            // GetComponentsInChildren includes the path root itself at index 0, which is skipped;
+            // the remaining children become waypoints in hierarchy order.
+            Transform[] pathArray = path.gameObject.GetComponentsInChildren<Transform>();
+            _pathList = new Vector3[pathArray.Length - 1];
+            for (int i = 1; i < pathArray.Length; i++)
+            {
+                _pathList[i - 1] = pathArray[i].position;
+            }
+            bird.SetActive(false);
+            btnBird.onClick.AddListener(OnClicked);
+        }
+
+        public void Show()
+        {
+            // Only starts while playing; the coroutine runs on GameController, so it keeps going
+            // when this view is disabled.
+            if (!GameController.Instance.IsPlayingState) return;
+            GameController.Instance.StartCoroutine(OnCrabMoving());
+        }
+
+        public void Hide(bool isShow = false)
+        {
+            bird.gameObject.SetActive(false);
+            if (isShow) Show();
+        } 
+        
+        IEnumerator OnCrabMoving()
+        {
+            yield return new WaitForSeconds(_cooldownTime);
+            // A bird already flying means another loop owns it, so this one stops.
+            if (bird.activeSelf) yield break;
+            bird.gameObject.SetActive(true);
+            bird.transform.position = _pathList[0];
+            for (int i = 1; i < _pathList.Length; i++)
+            {
+                if (!bird.activeSelf)
+                    break;
+                // The total _moveTime is split evenly over the segments; 6 waypoints give 25/6 ≈
+                // 4.2 s per tween.
+                bird.transform.DOMove(_pathList[i], _moveTime / _pathList.Length).SetEase(Ease.Linear);
+                yield return new WaitForSeconds(_moveTime / _pathList.Length);
+            }
+
+            // Reaching the end unclicked hides the bird and schedules the next flight after
+            // another cooldown.
+            if (bird.activeSelf)
+            {
+                Hide(true);
+            }
+        }
+
+        private void OnClicked()
+        {
+            RedPacket.OnBridReceive(()=>
+            {
+                Hide(true);
+            });
+        }
+    }
+}

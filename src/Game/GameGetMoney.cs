@@ -1,0 +1,53 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Game
+{
+    public class GameGetMoney : ViewBase
+    {
+        UIButton itemGetMoney;
+        Image slider;
+
+        public System.Action<float> OnGetMoney;
+
+        float _amount;
+        float _clickReward;
+        float _clickAmount;
+        protected override void OnCreateOver()
+        {
+            base.OnCreateOver();
+            itemGetMoney = this.FindUI<UIButton>("item_get_money");
+            slider = this.FindUI<Image>("slider");
+        }
+
+        public override void Init()
+        {
+            base.Init();
+            itemGetMoney.onClick.AddListener(OnClickGetMoney);
+            slider.fillAmount = 0;
+            _clickReward = Vendor.ClickRewardCount;
+            // Step is 1/ClickRewardCount; with 20 clicks each adds 0.05, filling the bar in 20
+            // taps.
+            _clickAmount = (100 / _clickReward) / 100;
+        }
+
+        private void OnClickGetMoney()
+        {
+            // Taps are ignored while the full bar waits for its one-second reset.
+            if (_amount >= 1)
+                return;
+            _amount += _clickAmount;
+            // The handler receives the fill as a percentage, 0 to 100.
+            OnGetMoney?.Invoke(_amount * 100);
+            slider.fillAmount = _amount;
+            if (_amount >= 1)
+            {
+                Delay(1, () =>
+                {
+                    _amount = 0;
+                    slider.fillAmount = _amount;
+                });
+            }
+        }
+    }
+}

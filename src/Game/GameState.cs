@@ -1,0 +1,10 @@
+namespace Game
+{
+    public enum GameState
+    {
+        Enter ,
+        Playing ,
+        Win ,
+        Lose ,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Game
+{
+    public enum OriginalPriceType
+    {
+        Coin = 1 ,
+        Video ,
+        Purchasing ,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Game
+{
+    public enum RewardType
+    {
+        Hammer = 1 ,
+        Bomb ,
+        Cash ,
+        CashOut ,
+        Money ,
+    }
+}

@@ -1,0 +1,15 @@
+namespace Game
+{
+    public enum SpritesType
+    {
+        CommonAtlas ,
+        SettingAtlas ,
+        TaskAtlas ,
+        FurnitureAtlas ,
+        HeadAtlas ,
+        GameAtlas,
+        ShopAtlas,
+        BuffAtlas,
+        SignInAtlas,
+    }
+}

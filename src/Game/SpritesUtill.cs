@@ -1,0 +1,87 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using LanvaTec;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.U2D;
+using UnityEngine.UI;
+using Object = System.Object;
+
+namespace Game
+{
+    public static class SpritesUtill
+    {
+        private static Dictionary<SpritesType, SpriteAtlas> _spriteAtlas = new Dictionary<SpritesType, SpriteAtlas>(10);
+
+        public static void SetSprite(this Image target, string key,SpritesType type)
+        {
+            if (!_spriteAtlas.ContainsKey(type))
+            {
+                switch (type)
+                {
+                    case SpritesType.CommonAtlas:
+                        _spriteAtlas.Add(type, ResMan.LoadSpriteAtlas(G.Address.CommonSpriteAtlas));
+                        break;
+                    case SpritesType.SettingAtlas:
+                        _spriteAtlas.Add(type, ResMan.LoadSpriteAtlas(G.Address.SettingSpriteAtlas));
+                        break;
+                    case SpritesType.SignInAtlas:
+                        _spriteAtlas.Add(type, ResMan.LoadSpriteAtlas(G.Address.SignSpriteAtlas));
+                        break;
+                    case SpritesType.TaskAtlas:
+                        _spriteAtlas.Add(type, ResMan.LoadSpriteAtlas(G.Address.TaskSpriteAtlas));
+                        break;
+                }
+            }
+
+            target.sprite = _spriteAtlas[type].GetSprite(key);
+        }
+
+        public static void SetSprite(this Image target, string url)
+        {
+            GameController.Instance.StartCoroutine(GetUrlSprite(target, url));
+        }
+
+        private static IEnumerator GetUrlSprite(Image target, string url)
+        {
+            //url 获取其他头像
+            UnityWebRequest wr = new UnityWebRequest(url);
+            DownloadHandlerTexture texD1 = new DownloadHandlerTexture(true);
+            wr.downloadHandler = texD1;
+            yield return wr.SendWebRequest();
+            var width = 256;
+            var height = 256;
+            if (!wr.isNetworkError)
+            {
+                Texture2D t = new Texture2D(width, height);
+                t = texD1.texture;
+                var rect = new Rect(0, 0, t.width, t.height);
+                Sprite newSprite = Sprite.Create(t, rect, new Vector2(0.5f, 0.5f));
+                target.sprite = newSprite;
+            }
+        }
+
+        private static Material grayMaterial;
+
+        private static Material GetGreyMat()
+        {
+            if (grayMaterial == null)
+            {
+                var grayShader = Shader.Find("UI/Default Grey");
+                if (grayShader != null)
+                {
+                    grayMaterial = new Material(grayShader);
+                }
+            }
+
+            return grayMaterial;
+        }
+
+        public static void SetUIGray(this Image target)
+        {
+            target.material = GetGreyMat();
+            target.SetMaterialDirty();
+        }
+    }
+}

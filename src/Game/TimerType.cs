@@ -1,0 +1,11 @@
+namespace Game
+{
+    public enum TimerType
+    {
+        Default ,
+        Second ,
+        Energy ,
+        BuffEnergy ,
+        BuffCoin ,
+    }
+}

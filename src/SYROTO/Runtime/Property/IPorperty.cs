@@ -1,0 +1,7 @@
+namespace SYROTO.Runtime.Property
+{
+    public interface IPorperty
+    {
+        object Value { get; set; }
+    }
+}
