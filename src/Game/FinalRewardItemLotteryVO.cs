@@ -1,5 +1,4 @@
 using DG.Tweening;
-using LanvaTec.LuckyDraw;
 using UnityEngine;
 
 namespace Game {

@@ -2,8 +2,6 @@ using System;
 using DG.Tweening;
 using SYROTO;
 using SYROTO.Event;
-using SYROTO.Game;
-using SYROTO.Game.Audio;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

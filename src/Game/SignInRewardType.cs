@@ -3,7 +3,7 @@ namespace Game
     public enum SignInRewardType
     {
         RewardType0 ,
-        RewardType1 ,
+        Money ,
     }
 
     public enum SignInTargetTag

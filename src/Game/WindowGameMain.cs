@@ -238,6 +238,7 @@ namespace Game
             UI.AddSubUI<FxBee>(beeitem3);
             UI.AddSubUI<GameTimingMoney>(itemTimingMoney);
             _fxScore = UI.AddSubUI<FxScore>(fxScore);
+            UI.AddSubUI<GameSubtitle>(subtitle);
 
             _hammerSkill = UI.AddSubUI<UISkillButton>(hammer);
             _bombSkill = UI.AddSubUI<UISkillButton>(bomb);

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace SYROTO.Variables
+{
+    [Serializable]
+    public class Variable
+    {
+        public string name;
+        public VariableType type;
+        public object value;
+    }
+
+    /// <summary>
+    /// Named values kept on a prefab node, read by ViewBase.FindObj for non-GameObject types.
+    /// </summary>
+    public class Variables : MonoBehaviour
+    {
+        public List<Variable> values = new List<Variable>();
+
+        public bool TryGet<T>(string name, out T result)
+        {
+            result = default;
+            var v = values?.Find(x => x != null && x.name == name);
+            if (v == null)
+            {
+                return false;
+            }
+            result = Convert<T>(v.value);
+            return true;
+        }
+
+        /// <summary>
+        /// Numbers arrive as double, colours and vectors as arrays of numbers.
+        /// </summary>
+        static T Convert<T>(object value)
+        {
+            if (value is T t)
+            {
+                return t;
+            }
+            var type = typeof(T);
+            if (value is object[] arr)
+            {
+                float F(int i) => i < arr.Length ? System.Convert.ToSingle(arr[i]) : (type == typeof(Color) ? 1f : 0f);
+                if (type == typeof(Color)) return (T)(object)new Color(F(0), F(1), F(2), F(3));
+                if (type == typeof(Vector2)) return (T)(object)new Vector2(F(0), F(1));
+                if (type == typeof(Vector3)) return (T)(object)new Vector3(F(0), F(1), F(2));
+                if (type == typeof(Vector4)) return (T)(object)new Vector4(F(0), F(1), F(2), F(3));
+            }
+            if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(type))
+            {
+                return (T)System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            return default;
+        }
+    }
+}

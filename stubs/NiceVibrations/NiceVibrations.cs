@@ -1,0 +1,27 @@
+// Stand-in for Nice Vibrations (MoreMountains.NiceVibrations): haptics are logged, the device does not vibrate.
+using UnityEngine;
+
+namespace MoreMountains.NiceVibrations
+{
+    public enum HapticTypes
+    {
+        Selection,
+        Success,
+        Warning,
+        Failure,
+        LightImpact,
+        MediumImpact,
+        HeavyImpact,
+        RigidImpact,
+        SoftImpact,
+        None
+    }
+
+    public static class MMVibrationManager
+    {
+        public static void Haptic(HapticTypes type, bool defaultToRegularVibrate = false)
+        {
+            Debug.Log("Haptic " + type);
+        }
+    }
+}

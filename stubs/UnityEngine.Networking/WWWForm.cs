@@ -1,0 +1,22 @@
+// Stand-in for Unity's UnityEngine.WWWForm: url-encoded form fields for UnityWebRequest.Post.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class WWWForm
+    {
+        private readonly List<KeyValuePair<string, string>> _fields = new List<KeyValuePair<string, string>>();
+
+        public void AddField(string fieldName, string value)
+        {
+            _fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
+        }
+
+        public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", _fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
+
+        public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
+    }
+}

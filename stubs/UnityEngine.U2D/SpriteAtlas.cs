@@ -1,0 +1,10 @@
+// Stand-in for Unity's UnityEngine.U2D.SpriteAtlas: hands out blank sprites by any asked name.
+namespace UnityEngine.U2D
+{
+    public class SpriteAtlas : Object
+    {
+        public int spriteCount => 0;
+
+        public Sprite GetSprite(string name) => Resources.Blank<Sprite>(name);
+    }
+}

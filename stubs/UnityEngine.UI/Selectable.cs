@@ -1,0 +1,73 @@
+// Stand-in for Unity's UnityEngine.UI Selectable and Button: pointer handlers; Button.onClick fires on click while interactable.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
+    {
+        Image _image;
+
+        public bool interactable { get; set; } = true;
+
+        // The target graphic; defaults to the Image on the same object.
+        public Image image
+        {
+            get => _image != null ? _image : GetComponent<Image>();
+            set => _image = value;
+        }
+
+        // Also false under a CanvasGroup that is not interactable.
+        public virtual bool IsInteractable()
+        {
+            if (!interactable)
+            {
+                return false;
+            }
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
+                {
+                    if (g.enabled && !g.interactable)
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
+        }
+
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+        }
+
+        public virtual void OnPointerUp(PointerEventData eventData)
+        {
+        }
+
+        public virtual void OnPointerEnter(PointerEventData eventData)
+        {
+        }
+
+        public virtual void OnPointerExit(PointerEventData eventData)
+        {
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable())
+            {
+                onClick.Invoke();
+            }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for Unity's AudioSource and AudioClip: blank clips; a source keeps its settings and plays no sound.
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
+        public float pitch { get; set; } = 1f;
+
+        public void Play()
+        {
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+        {
+        }
+
+        public void Stop()
+        {
+        }
+    }
+}

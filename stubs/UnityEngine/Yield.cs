@@ -1,0 +1,237 @@
+// Stand-in for Unity's coroutine machinery: Coroutine, YieldInstruction, WaitForSeconds and kin, CustomYieldInstruction, AsyncOperation.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class YieldInstruction
+    {
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float Seconds;
+        public WaitForSeconds(float seconds) => Seconds = seconds;
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current => null;
+        public bool MoveNext() => keepWaiting;
+        public virtual void Reset()
+        {
+        }
+    }
+
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        private readonly double _until;
+        public WaitForSecondsRealtime(float time) => _until = Time.realtimeSinceStartupAsDouble + time - 1e-9;
+        public override bool keepWaiting => Time.realtimeSinceStartupAsDouble < _until;
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        private readonly Func<bool> _predicate;
+        public WaitUntil(Func<bool> predicate) => _predicate = predicate;
+        public override bool keepWaiting => !_predicate();
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        private readonly Func<bool> _predicate;
+        public WaitWhile(Func<bool> predicate) => _predicate = predicate;
+        public override bool keepWaiting => _predicate();
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        private Action<AsyncOperation> _completed;
+
+        public bool isDone { get; internal set; }
+        public float progress { get; internal set; }
+        public int priority { get; set; }
+        public bool allowSceneActivation { get; set; } = true;
+
+        public event Action<AsyncOperation> completed
+        {
+            add
+            {
+                if (isDone)
+                {
+                    value?.Invoke(this);
+                }
+                else
+                {
+                    _completed += value;
+                }
+            }
+            remove => _completed -= value;
+        }
+
+        // Call on the main thread (e.g. inside Player.Post) when the operation ends.
+        internal void Complete()
+        {
+            if (isDone)
+            {
+                return;
+            }
+            isDone = true;
+            progress = 1;
+            Action<AsyncOperation> c = _completed;
+            _completed = null;
+            c?.Invoke(this);
+        }
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal static readonly List<Coroutine> Running = new List<Coroutine>();
+
+        private enum Wait { Frame, Time, EndOfFrame, Custom, Routine, Async }
+
+        internal readonly MonoBehaviour Owner;
+        internal readonly IEnumerator Root;
+        internal readonly string MethodName;
+        private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
+        private Wait _wait;
+        private object _on;
+        private double _until;
+        private int _frame;
+        internal bool Done;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
+        {
+            Owner = owner;
+            Root = root;
+            MethodName = methodName;
+            _stack.Push(root);
+        }
+
+        internal void Stop()
+        {
+            Done = true;
+            Running.Remove(this);
+        }
+
+        // Runs the routine until it yields something that is not yet ready.
+        internal void Step()
+        {
+            while (!Done)
+            {
+                IEnumerator top = _stack.Peek();
+                bool moved;
+                try
+                {
+                    moved = top.MoveNext();
+                }
+                catch (Exception ex)
+                {
+                    Debug.LogException(ex);
+                    Stop();
+                    return;
+                }
+                if (Done)
+                {
+                    return;
+                }
+                if (!moved)
+                {
+                    _stack.Pop();
+                    if (_stack.Count == 0)
+                    {
+                        Stop();
+                        return;
+                    }
+                    continue;
+                }
+                if (!Yield(top.Current))
+                {
+                    return;
+                }
+            }
+        }
+
+        // Records what the routine waits for; true when it may go on at once.
+        private bool Yield(object y)
+        {
+            _on = y;
+            _frame = Time.frameCount;
+            switch (y)
+            {
+                case WaitForSeconds w:
+                    _wait = Wait.Time;
+                    _until = Time.timeAsDouble + w.Seconds - 1e-9;
+                    return false;
+                case WaitForEndOfFrame:
+                    _wait = Wait.EndOfFrame;
+                    return false;
+                case CustomYieldInstruction c:
+                    _wait = Wait.Custom;
+                    return !c.keepWaiting;
+                case Coroutine co:
+                    _wait = Wait.Routine;
+                    return co.Done;
+                case AsyncOperation op:
+                    _wait = Wait.Async;
+                    return op.isDone;
+                case IEnumerator e:
+                    _stack.Push(e);
+                    return true;
+                default:
+                    _wait = Wait.Frame;
+                    return false;
+            }
+        }
+
+        private bool Ready()
+        {
+            if (Time.frameCount <= _frame)
+            {
+                return false;
+            }
+            switch (_wait)
+            {
+                case Wait.Time:
+                    return Time.timeAsDouble >= _until;
+                case Wait.Custom:
+                    return !((CustomYieldInstruction)_on).keepWaiting;
+                case Wait.Routine:
+                    return ((Coroutine)_on).Done;
+                case Wait.Async:
+                    return ((AsyncOperation)_on).isDone;
+                case Wait.EndOfFrame:
+                    return false;
+                default:
+                    return true;
+            }
+        }
+
+        // One pass of the frame's coroutine phase (endOfFrame: the WaitForEndOfFrame pass).
+        internal static void RunFrame(bool endOfFrame)
+        {
+            foreach (Coroutine co in Running.ToArray())
+            {
+                if (co.Done)
+                {
+                    continue;
+                }
+                if (co.Owner == null || !co.Owner.gameObject.activeInHierarchy)
+                {
+                    co.Stop();
+                    continue;
+                }
+                if (endOfFrame ? co._wait == Wait.EndOfFrame : co.Ready())
+                {
+                    co.Step();
+                }
+            }
+        }
+    }
+}
