@@ -98,7 +98,7 @@ namespace Host
         /// </summary>
         public static bool Click(string name)
         {
-            var go = GameObject.Find(name);
+            var go = Topmost(name);
             if (go == null)
             {
                 Console.WriteLine("not found: " + name);
@@ -109,6 +109,35 @@ namespace Host
             Input.ClearTouch();
             Player.Run(0.05f);
             return true;
+        }
+
+        /// <summary>
+        /// The active object drawn last (on top) whose name or path ends with NAME.
+        /// </summary>
+        private static GameObject Topmost(string name)
+        {
+            GameObject found = null;
+            void Visit(Transform t, string path)
+            {
+                if (!t.gameObject.activeSelf)
+                {
+                    return;
+                }
+                path = path + "/" + t.name;
+                if (path.EndsWith("/" + name))
+                {
+                    found = t.gameObject;
+                }
+                for (int i = 0; i < t.childCount; i++)
+                {
+                    Visit(t.GetChild(i), path);
+                }
+            }
+            foreach (var root in GameObject.Roots)
+            {
+                Visit(root.transform, "");
+            }
+            return found;
         }
 
         private static void Option(string[] args)
@@ -123,7 +152,15 @@ namespace Host
                 return;
             }
             var value = args.Length > 1 ? string.Join(" ", args.Skip(1)) : null;
-            Console.WriteLine("option " + args[0] + ": " + registry.Invoke(args[0], value));
+            try
+            {
+                Console.WriteLine("option " + args[0] + ": " + registry.Invoke(args[0], value));
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidOperationException)
+            {
+                // A mistyped name or value is reported, as click reports a missing object.
+                Console.WriteLine(e.Message);
+            }
             Player.Run(0.05f);
         }
 

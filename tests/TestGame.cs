@@ -31,6 +31,16 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A new player past the first-start popups (guide hand, guide ball, new-player packet), on the main window.
+        /// </summary>
+        public static string StartPastGuides()
+        {
+            var folder = Start();
+            Run("wait 1", "click btn_close", "wait 3", "click UICanvas/Popup/popup_new_money/root/btn_close", "wait 1");
+            return folder;
+        }
+
+        /// <summary>
         /// Quits, as the player does, and starts again on the same folder.
         /// </summary>
         public static void Restart(string folder)
@@ -76,6 +86,7 @@ namespace Game.Tests
             SetStatic(typeof(Vendor), "_instance", null);
             SetStatic(typeof(GameController), "_instance", null);
             SetStatic(typeof(PopupBase), "_openCount", 0);
+            SetStatic(typeof(LanvaTec.GalroZa), "_initOnce", false);
         }
 
         private static void SetStatic(Type type, string name, object value)

@@ -38,9 +38,7 @@ namespace Game
 
         public void Show()
         {
-            // Only starts while playing; the coroutine runs on GameController, so it keeps going
-            // when this view is disabled.
-            if (!GameController.Instance.IsPlayingState) return;
+            // The coroutine runs on GameController, so it keeps going when this view is disabled.
             GameController.Instance.StartCoroutine(OnCrabMoving());
         }
 
@@ -53,8 +51,9 @@ namespace Game
         IEnumerator OnCrabMoving()
         {
             yield return new WaitForSeconds(_cooldownTime);
-            // A bird already flying means another loop owns it, so this one stops.
-            if (bird.activeSelf) yield break;
+            // A bird already flying means another loop owns it, so this one stops; so does a
+            // level that is not being played (Show starts it again after the transition).
+            if (bird.activeSelf || !GameController.Instance.IsPlayingState) yield break;
             bird.gameObject.SetActive(true);
             bird.transform.position = _pathList[0];
             for (int i = 1; i < _pathList.Length; i++)

@@ -213,6 +213,7 @@ namespace Game
         {
             UpdateAllBalls();
             OnInputCheck();
+            UpdateAdvice();
         }
  
         /// <summary>

@@ -44,6 +44,8 @@ namespace Game
             DataMan.Instance.Init(_boot != null ? _boot.GameConfigData : "");
             UserMan.Instance.Init();
             UIMan.Instance.Init();
+            // The business side's own messages are shown as the game's toasts.
+            Vendor.Instance.SetToastCallback(msg => UIMan.Instance.Toast(msg));
             GameMan.Instance.Init();
             RedPacketMan.Instance.Init();
             yield return null;
@@ -56,24 +58,6 @@ namespace Game
         private void Update()
         {
             SessionMan.Instance.OnUpdate();
-        }
-
-        // The SDK object that raises GalroZa's events is made once per process; when a reset of
-        // the player has destroyed it, this object relays the application events instead.
-        private void OnApplicationPause(bool paused)
-        {
-            if (GalroZa.GameObject == null)
-            {
-                GalroZa.OnPause?.Invoke(paused);
-            }
-        }
-
-        private void OnApplicationQuit()
-        {
-            if (GalroZa.GameObject == null)
-            {
-                GalroZa.OnQuit?.Invoke();
-            }
         }
 
         private static void OnAppPause(bool paused)

@@ -135,7 +135,7 @@ namespace Game
             }
 
             // The null check keeps a single drain loop. It starts even when nothing was queued,
-            // and then ends at once.
+            // and then ends a frame later.
             if (_coroutine == null)
             {
                 _coroutine = GameController.Instance.StartCoroutine(ShowRedPacket());    
@@ -432,7 +432,9 @@ namespace Game
         public IEnumerator ShowRedPacket()
         {
             // Checks every 0.3 s. OpenUI may return without dequeuing, so a packet waits until a
-            // popup can be shown.
+            // popup can be shown. StartCoroutine runs to the first yield, so yield before the loop
+            // can clear _coroutine; else the caller's assignment would keep it set for good.
+            yield return null;
             while (_stack.Count > 0)
             {
                 OpenUI();

@@ -1,29 +1,20 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.U2D;
 
 namespace Game
 {
     /// <summary>
-    /// Loads assets by address from Resources, keeping each loaded prefab and atlas.
+    /// Loads assets by address from Resources.
     /// </summary>
     public static class ResMan
     {
-        private static readonly Dictionary<string, Object> _cache = new Dictionary<string, Object>();
-
         private static T Load<T>(string address) where T : Object
         {
-            if (_cache.TryGetValue(address, out var asset) && asset != null && asset is T cached)
-            {
-                return cached;
-            }
             var loaded = Resources.Load<T>(address);
             if (loaded == null)
             {
                 Debug.LogError("ResMan: missing " + address);
-                return null;
             }
-            _cache[address] = loaded;
             return loaded;
         }
 

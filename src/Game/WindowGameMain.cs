@@ -489,6 +489,7 @@ namespace Game
 
             float heartBeat = 1f;
             StartCoroutine(UpdateHeartBeat(heartBeat));
+            ShowTargetPrompt();
         }
         
         private IEnumerator UpdateHeartBeat(float hearBeatInterval)

@@ -111,11 +111,11 @@ namespace Game
         /// </summary>
         private IEnumerator PlayTime()
         {
-            txtTime.ToString(_item.expireTime - Vendor.ServerTimeStamp);
+            txtTime.ToString(_item.expireTime - Vendor.ServerTimeStamp, 3);
             while (_item.expireTime - Vendor.ServerTimeStamp >= 0)
             {
                 yield return new WaitForSeconds(0.1f);
-                txtTime.ToString(_item.expireTime - Vendor.ServerTimeStamp);
+                txtTime.ToString(_item.expireTime - Vendor.ServerTimeStamp, 3);
             }
 
             if (_item.expireTime - Vendor.ServerTimeStamp <= 0)

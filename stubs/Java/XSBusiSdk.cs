@@ -175,15 +175,18 @@ namespace com.xstone.android.xsbusi
 
         /// <summary>
         /// Claims a pushed config once; with playVideo the amount is multiplied by the source's videoFactor.
+        /// A claimed config keeps its source (amount 0), so a second claim fails under that source.
         /// </summary>
         public static void getRedPacketReward(string id, bool playVideo)
         {
             Roll();
-            if (id == null || !_configs.Remove(id, out var c))
+            var c = id == null ? default : _configs.GetValueOrDefault(id);
+            if (c.amount <= 0)
             {
-                Send("redpacket_got", new { code = "1", msg = T("noPacket"), realSource = 0, amount = 0m });
+                Send("redpacket_got", new { code = "1", msg = T("noPacket"), realSource = c.source, amount = 0m });
                 return;
             }
+            _configs[id] = (c.source, 0);
             decimal amount = c.amount * (playVideo ? (decimal?)Source(c.source)["videoFactor"] ?? 1m : 1m);
             _balance += amount;
             _claimedTotal++;

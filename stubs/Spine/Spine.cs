@@ -45,8 +45,10 @@ namespace Spine
         public TrackEntry SetEmptyAnimation(int trackIndex, float mixDuration) => SetAnimation(trackIndex, "<empty>", false);
 
         // Each entry set before this frame completes: a looping one every frame, a single one once, then leaves its track.
+        // All due entries are collected first, so a callback that hides another object doesn't hold back its completion.
         private static void Tick()
         {
+            var due = new List<(AnimationState s, int key, TrackEntry e)>();
             foreach (AnimationState s in _playing.ToArray())
             {
                 if (s.owner == null || s._tracks.Count == 0)
@@ -58,25 +60,31 @@ namespace Spine
                 {
                     continue;
                 }
-                foreach (var pair in new List<KeyValuePair<int, TrackEntry>>(s._tracks))
+                foreach (var pair in s._tracks)
                 {
-                    TrackEntry e = pair.Value;
-                    if (e.startFrame >= _frame || !s._tracks.TryGetValue(pair.Key, out TrackEntry cur) || cur != e)
+                    if (pair.Value.startFrame < _frame)
                     {
-                        continue;
+                        due.Add((s, pair.Key, pair.Value));
                     }
-                    if (!e.loop)
-                    {
-                        s._tracks.Remove(pair.Key);
-                    }
-                    try
-                    {
-                        e.OnComplete();
-                    }
-                    catch (System.Exception ex)
-                    {
-                        Debug.LogException(ex);
-                    }
+                }
+            }
+            foreach (var (s, key, e) in due)
+            {
+                if (!s._tracks.TryGetValue(key, out TrackEntry cur) || cur != e)
+                {
+                    continue;
+                }
+                if (!e.loop)
+                {
+                    s._tracks.Remove(key);
+                }
+                try
+                {
+                    e.OnComplete();
+                }
+                catch (System.Exception ex)
+                {
+                    Debug.LogException(ex);
                 }
             }
             _frame++;

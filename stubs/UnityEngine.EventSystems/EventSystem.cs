@@ -8,7 +8,6 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         static EventSystem _current;
-        static readonly List<Component> _components = new List<Component>();
 
         GameObject _pressed;
         GameObject _entered;
@@ -179,12 +178,9 @@ namespace UnityEngine.EventSystems
         {
             _best = null;
             _bestOrder = int.MinValue;
-            foreach (GameObject root in GameObject.All.ToArray())
+            foreach (GameObject root in GameObject.Roots)
             {
-                if (root.transform.parent == null && !root._destroyed)
-                {
-                    Walk(root.transform, p, 0, false);
-                }
+                Walk(root.transform, p, 0, false);
             }
             return _best;
         }
@@ -196,9 +192,8 @@ namespace UnityEngine.EventSystems
             {
                 return;
             }
-            _components.Clear();
-            _components.AddRange(go.GetComponents<Component>());
-            foreach (Component c in _components)
+            Component[] components = go.GetComponents<Component>();
+            foreach (Component c in components)
             {
                 switch (c)
                 {
@@ -215,7 +210,7 @@ namespace UnityEngine.EventSystems
                         break;
                 }
             }
-            foreach (Component c in _components)
+            foreach (Component c in components)
             {
                 if (c is Graphic g && g.enabled && g.raycastTarget && order >= _bestOrder && g.rectTransform != null
                     && RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, p))

@@ -1,28 +1,33 @@
-// Stand-in for Unity's UnityEngine.Events: UnityAction delegates and UnityEvent with runtime listeners.
+// Stand-in for Unity's UnityEngine.Events: UnityAction and UnityEvent with runtime listeners.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
     public abstract class UnityEventBase
     {
-        internal readonly List<Delegate> Listeners = new List<Delegate>();
+        public abstract void RemoveAllListeners();
+    }
 
-        public void RemoveAllListeners() => Listeners.Clear();
-        public int GetPersistentEventCount() => 0;
+    // Instantiate gives a copy a fresh event: runtime listeners are not copied.
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        private readonly List<UnityAction> _listeners = new List<UnityAction>();
 
-        protected void Fire(Action<Delegate> call)
+        public void AddListener(UnityAction call) => _listeners.Add(call);
+        public override void RemoveAllListeners() => _listeners.Clear();
+
+        public void Invoke()
         {
-            foreach (Delegate d in Listeners.ToArray())
+            foreach (UnityAction a in _listeners.ToArray())
             {
                 try
                 {
-                    call(d);
+                    a();
                 }
                 catch (Exception ex)
                 {
@@ -30,29 +35,5 @@ namespace UnityEngine.Events
                 }
             }
         }
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
-        public void AddListener(UnityAction call) => Listeners.Add(call);
-        public void RemoveListener(UnityAction call) => Listeners.Remove(call);
-        public void Invoke() => Fire(d => ((UnityAction)d)());
-    }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) => Listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Listeners.Remove(call);
-        public void Invoke(T0 arg0) => Fire(d => ((UnityAction<T0>)d)(arg0));
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => Listeners.Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Listeners.Remove(call);
-        public void Invoke(T0 arg0, T1 arg1) => Fire(d => ((UnityAction<T0, T1>)d)(arg0, arg1));
     }
 }

@@ -1,15 +1,7 @@
-// Stand-in for Unity's UnityEngine.SceneManagement: the one scene the player runs.
+// Stand-in for Unity's UnityEngine.SceneManagement: the game runs one scene; the namespace is only imported.
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name => "Main";
-        public int buildIndex => 0;
-        public bool isLoaded => true;
-    }
-
     public static class SceneManager
     {
-        public static Scene GetActiveScene() => new Scene();
     }
 }

@@ -3,7 +3,6 @@ namespace UnityEngine.U2D
 {
     public class SpriteAtlas : Object
     {
-        public int spriteCount => 0;
 
         public Sprite GetSprite(string name) => Resources.Blank<Sprite>(name);
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI Graphic, MaskableGraphic, and Image: data holders the EventSystem raycasts against.
+// Stand-in for Unity's UnityEngine.UI Graphic, MaskableGraphic and Image: data holders the EventSystem raycasts against.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI

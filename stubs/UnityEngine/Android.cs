@@ -1,4 +1,4 @@
-// Stand-in for Unity's AndroidJavaClass/AndroidJavaObject: static calls dispatched to the C# class with the Java class's full name.
+// Stand-in for Unity's AndroidJavaClass: static calls dispatched to the C# class with the Java class's full name.
 using System;
 using System.Reflection;
 
@@ -11,12 +11,12 @@ namespace UnityEngine
         }
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaClass
     {
         private const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public;
         private readonly Type _type;
 
-        public AndroidJavaObject(string className)
+        public AndroidJavaClass(string className)
         {
             _type = LayoutBuilder.FindType(className, typeof(object));
             if (_type == null || _type.FullName != className)
@@ -87,17 +87,6 @@ namespace UnityEngine
                 return t;
             }
             return v == null ? default : (T)Convert.ChangeType(v, typeof(T));
-        }
-
-        public void Dispose()
-        {
-        }
-    }
-
-    public class AndroidJavaClass : AndroidJavaObject
-    {
-        public AndroidJavaClass(string className) : base(className)
-        {
         }
     }
 }

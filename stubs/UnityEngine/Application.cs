@@ -29,19 +29,10 @@ namespace UnityEngine
         public static string persistentDataPath { get; internal set; } = Path.Combine(Path.GetTempPath(), "unity-player");
         public static NetworkReachability internetReachability => Offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isMobilePlatform => true;
-        public static bool isEditor => false;
         public static string version => "1.0.0";
         public static string identifier => "com.merge.ball";
-        public static int targetFrameRate { get; set; } = 60;
 
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
-
-        public static void Quit()
-        {
-            Debug.Log("Application.Quit");
-            Player.Quit();
-        }
     }
 
     public static class Debug
@@ -49,19 +40,11 @@ namespace UnityEngine
         public static bool isDebugBuild => true;
 
         public static void Log(object message) => Console.WriteLine(message);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
         {
         }
     }
@@ -98,13 +81,8 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
         public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
-        public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static void SetInt(string key, int value) => _values[key] = value;
         public static void SetFloat(string key, float value) => _values[key] = value;
-        public static void SetString(string key, string value) => _values[key] = value;
-        public static bool HasKey(string key) => _values.ContainsKey(key);
-        public static void DeleteKey(string key) => _values.Remove(key);
-        public static void DeleteAll() => _values.Clear();
 
         public static void Save()
         {

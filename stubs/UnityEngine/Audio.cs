@@ -1,4 +1,4 @@
-// Stand-in for Unity's AudioSource and AudioClip: blank clips; a source keeps its settings and plays no sound.
+// Stand-in for Unity's AudioSource and AudioClip: blank clips; a source keeps its settings and plays no sound; Play and Stop are logged.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -13,6 +13,7 @@ namespace UnityEngine
 
         public void Play()
         {
+            Debug.Log("AudioSource.Play " + clip?.name);
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
@@ -21,6 +22,7 @@ namespace UnityEngine
 
         public void Stop()
         {
+            Debug.Log("AudioSource.Stop " + clip?.name);
         }
     }
 }

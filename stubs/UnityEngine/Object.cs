@@ -38,17 +38,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object
-        {
-            T copy = (T)Clone(original, parent, false);
-            Transform t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return copy;
-        }
         public static Object Instantiate(Object original) => Clone(original, null, false);
         public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false);
 
@@ -87,18 +76,6 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in GameObject.All.ToArray())
-            {
-                if (go.activeInHierarchy && go.GetComponent<T>() is T c)
-                {
-                    return c;
-                }
-            }
-            return null;
         }
 
         private static Object Clone(Object original, Transform parent, bool worldPositionStays)
@@ -190,7 +167,7 @@ namespace UnityEngine
                         }
                         bool ok = native
                             ? !IsRuntimeCollection(f.FieldType)
-                            : !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0
+                            : !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))
                                 && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && IsSerializable(f.FieldType, 0);
                         if (ok)
                         {
@@ -224,7 +201,7 @@ namespace UnityEngine
             {
                 return true;
             }
-            return t.Assembly != typeof(object).Assembly && !t.IsAbstract && !t.IsGenericType && (t.Attributes & TypeAttributes.Serializable) != 0;
+            return t.Assembly != typeof(object).Assembly && !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false);
         }
 
         internal static void CopyFields(object src, object dst, Func<Object, Object> remap, int depth = 0)
@@ -273,7 +250,7 @@ namespace UnityEngine
                 }
                 return nl;
             }
-            if (t.IsValueType && t.Assembly == _stubAssembly || t.Assembly == typeof(object).Assembly || (t.Attributes & TypeAttributes.Serializable) == 0)
+            if (t.IsValueType && t.Assembly == _stubAssembly || t.Assembly == typeof(object).Assembly || !t.IsDefined(typeof(SerializableAttribute), false))
             {
                 return v;
             }

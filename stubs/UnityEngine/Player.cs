@@ -291,20 +291,15 @@ namespace UnityEngine
         private static double _realtime;
 
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float fixedDeltaTime { get; set; } = Player.FrameTime;
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; private set; }
         public static float time => (float)_time;
         public static double timeAsDouble => _time;
-        public static float unscaledTime => (float)_realtime;
-        public static float realtimeSinceStartup => (float)_realtime;
         public static double realtimeSinceStartupAsDouble => _realtime;
 
         internal static void Advance()
         {
             frameCount++;
-            unscaledDeltaTime = Player.FrameTime;
             deltaTime = Player.FrameTime * timeScale;
             _time += timeScale / 60.0;
             _realtime = frameCount / 60.0;
@@ -316,7 +311,6 @@ namespace UnityEngine
             _realtime = 0;
             frameCount = 0;
             deltaTime = 0;
-            unscaledDeltaTime = 0;
             timeScale = 1;
         }
     }

@@ -44,7 +44,6 @@ namespace UnityEngine
         public TextAsset(string text) => this.text = text;
 
         public string text { get; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
         public override string ToString() => text;
     }
 
@@ -64,11 +63,6 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-        }
-
-        public bool LoadImage(byte[] data) => true;
-        public void Apply()
-        {
         }
     }
 
@@ -119,10 +113,7 @@ namespace UnityEngine
         }
 
         public Shader shader { get; set; }
-        public Color color { get; set; } = Color.white;
         public void SetFloat(string prop, float value) => _props[prop] = value;
-        public float GetFloat(string prop) => _props.TryGetValue(prop, out object v) && v is float f ? f : 0;
-        public void SetColor(string prop, Color value) => _props[prop] = value;
         public void SetVector(string prop, Vector4 value) => _props[prop] = value;
     }
 
@@ -213,13 +204,6 @@ namespace UnityEngine
                 }
                 return o;
             }
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
         }
 
         internal static void ClearCache() => _cache.Clear();

@@ -19,7 +19,6 @@ namespace UnityEngine
             set => SetParent(value, true);
         }
 
-        public Transform root => _parent is null ? this : _parent.root;
         public int childCount => Children.Count;
         public Transform GetChild(int index) => Children[index];
         public IEnumerator GetEnumerator() => Children.ToArray().GetEnumerator();
@@ -69,7 +68,6 @@ namespace UnityEngine
         public Vector3 lossyScale => _parent is null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
         public Vector3 up => rotation * Vector3.up;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -160,18 +158,6 @@ namespace UnityEngine
             return cur;
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t is not null; t = t._parent)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         public int GetSiblingIndex() => _parent is null ? 0 : _parent.Children.IndexOf(this);
 
         public void SetSiblingIndex(int index)
@@ -217,16 +203,8 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1
-        }
-
         private Vector2 _sizeDelta = new Vector2(100, 100);
         private Vector2 _pivot = new Vector2(0.5f, 0.5f);
-        private Vector2 _anchorMin = new Vector2(0.5f, 0.5f);
-        private Vector2 _anchorMax = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
@@ -246,31 +224,7 @@ namespace UnityEngine
             set => _pivot = value;
         }
 
-        public Vector2 anchorMin
-        {
-            get => _anchorMin;
-            set => _anchorMin = value;
-        }
-
-        public Vector2 anchorMax
-        {
-            get => _anchorMax;
-            set => _anchorMax = value;
-        }
-
         public Rect rect => new Rect(-_pivot.x * _sizeDelta.x, -_pivot.y * _sizeDelta.y, _sizeDelta.x, _sizeDelta.y);
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal)
-            {
-                _sizeDelta.x = size;
-            }
-            else
-            {
-                _sizeDelta.y = size;
-            }
-        }
 
         // Bottom-left, top-left, top-right, bottom-right in world space.
         public void GetWorldCorners(Vector3[] corners)

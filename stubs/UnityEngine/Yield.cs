@@ -55,9 +55,6 @@ namespace UnityEngine
         private Action<AsyncOperation> _completed;
 
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
 
         public event Action<AsyncOperation> completed
         {
@@ -83,7 +80,6 @@ namespace UnityEngine
                 return;
             }
             isDone = true;
-            progress = 1;
             Action<AsyncOperation> c = _completed;
             _completed = null;
             c?.Invoke(this);
