@@ -131,7 +131,7 @@ namespace Game.Tests
                 var getOp = GNet.Get(url + "op");
                 var postOp = GNet.Post(url + "postop", new Dictionary<string, string> { ["c"] = "x" });
                 NetworkMan.BoostLoad(url + "boost", s => boost = s);
-                for (var end = DateTime.Now.AddSeconds(10); (got.Count < 3 || made == null || boost == null || !postOp.isDone) && DateTime.Now < end; Thread.Sleep(2))
+                for (var end = DateTime.Now.AddSeconds(10); (got.Count < 3 || made == null || boost == null || !getOp.isDone || !postOp.isDone) && DateTime.Now < end; Thread.Sleep(2))
                 {
                     Player.Step();
                 }
