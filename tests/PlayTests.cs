@@ -111,6 +111,7 @@ namespace Game.Tests
         {
             StartOn(1, 10, (4, -600), (4, -400));
             TestGame.Run("wait 1");
+            Assert.Equal(1, global::Vendor.TotalMelonCount);
             Assert.NotNull(TestGame.Find("window_success"));
             TestGame.Run("wait 6");
             Assert.Null(TestGame.Find("window_success"));

@@ -830,7 +830,7 @@ namespace Game
             OnEnterNextLevel(ballConfig, ballPos);
 
             GSingleton<RedPacketMan>.Instance.OnTargetEvent(ballConfig.id);
-
+            _Vendor.ReportWatermelon();
         }
         //游戏失败
         public void OnGameLose()
