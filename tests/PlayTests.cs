@@ -11,11 +11,9 @@ namespace Game.Tests
         private static GameController Game => GameController.Instance;
 
         // A player past the first-start popups whose saved board holds these balls (config id, local y; x = 0).
-        // Ball bounce is tuned to 0 so the restored stack settles without throwing its top ball up.
         private static string StartOn(int level, int score, params (int id, int y)[] balls)
         {
             var folder = TestGame.StartPastGuides();
-            TestGame.Run("option BallBounce 0");
             Player.Quit();
             var list = string.Join(",", balls.Select(b => $"{{\"id\":{b.id},\"x\":0,\"y\":{b.y}}}"));
             File.WriteAllText(Path.Combine(folder, UserDataIO.SAVED_USER_DATA_NAME), $"{{\"userName\":\"u\",\"level\":{level},\"score\":{score},\"balls\":[{list}]}}");

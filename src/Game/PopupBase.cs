@@ -40,13 +40,5 @@ namespace Game
             }
             base.OnFinishClose();
         }
-
-        /// <summary>
-        /// Forgets popups left open by a previous run of the player.
-        /// </summary>
-        internal static void ResetCount()
-        {
-            _openCount = 0;
-        }
     }
 }

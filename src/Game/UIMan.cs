@@ -33,14 +33,6 @@ namespace Game
 
         public void Init()
         {
-            if (_root != null)
-            {
-                UnityEngine.Object.Destroy(_root);
-            }
-            _layers.Clear();
-            _views.Clear();
-            PopupBase.ResetCount();
-
             float w = Screen.width, h = Screen.height;
             _fitSize = h / w >= DesignSize.y / DesignSize.x
                 ? new Vector2(DesignSize.x, DesignSize.x * h / w)

@@ -44,7 +44,7 @@ namespace UnityEngine
         private sealed class Pair
         {
             public Shape a, b;
-            public float w, nx, ny, gap, px, py, jn, jt, target, mu;
+            public float w, nx, ny, gap, px, py, jn, jt, jn0, target, mu;
             public long key;
             public bool trigger, hit;
         }
@@ -224,6 +224,15 @@ namespace UnityEngine
 
             // Pairs that can meet within this frame; sub-steps only re-measure these.
             var pairs = Candidates(shapes, 2f * maxSpeed * dt + 3f * TouchMargin);
+            // As in Box2D, a bounce comes from the approach speed at the start of the frame (here only
+            // on a new contact), so balls falling together onto the ground don't throw each other up.
+            foreach (var c in pairs)
+            {
+                Gauge(c);
+                RelativeVelocity(c, out var vx, out var vy);
+                var vn = vx * c.nx + vy * c.ny;
+                c.target = vn < -BounceThreshold && !_touching.ContainsKey(c.key) ? -MathF.Max(c.a.bounce, c.b.bounce) * vn : 0f;
+            }
             var h = dt / SubSteps;
             var contacts = new List<Pair>();
             for (var s = 0; s < SubSteps; s++)
@@ -336,6 +345,7 @@ namespace UnityEngine
                     {
                         p.jn = old.jn;
                         p.jt = old.jt;
+                        p.jn0 = old.jn0;
                     }
                     pairs.Add(p);
                     next[p.key] = p;
@@ -445,10 +455,12 @@ namespace UnityEngine
         {
             foreach (var c in contacts)
             {
-                RelativeVelocity(c, out var vx, out var vy);
-                var vn = vx * c.nx + vy * c.ny;
-                c.target = vn < -BounceThreshold ? -MathF.Max(c.a.bounce, c.b.bounce) * vn : 0f;
                 c.mu = MathF.Sqrt(c.a.friction * c.b.friction);
+                // Warm start with no more than the sub-step before held, so an impact isn't replayed.
+                var warm = MathF.Min(c.jn, c.jn0);
+                c.jn0 = c.jn;
+                c.jn = warm;
+                c.jt = Math.Clamp(c.jt, -c.mu * warm, c.mu * warm);
             }
             foreach (var c in contacts)
             {
