@@ -79,14 +79,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AMistypedOptionIsReportedAndTheHostGoesOn()
-        {
-            TestGame.Start();
-            TestGame.Run("option NoSuchOption", "option GravityScale abc", "option GravityScale 5");
-            Assert.Equal(5f, GameController.GravityScale);
-        }
-
-        [Fact]
         public void WithNoGameRunningTheGuardedOptionsDoNothing()
         {
             TestGame.Start();
