@@ -156,10 +156,10 @@ namespace Host
             {
                 Console.WriteLine("option " + args[0] + ": " + registry.Invoke(args[0], value));
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidOperationException)
+            catch (Exception e)
             {
-                // A mistyped name or value is reported, as click reports a missing object.
-                Console.WriteLine(e.Message);
+                // Reported and the session goes on, as the player does with a script's exception.
+                Console.WriteLine("Exception: " + (e.InnerException ?? e).Message);
             }
             Player.Run(0.05f);
         }

@@ -225,7 +225,9 @@ namespace Game.Tests
             Assert.InRange(now - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), -1, 1);
             Assert.Equal(new DateTime(1970, 1, 1, 0, 0, 10), GalroZa.TimeStampToDate(10));
             Assert.Equal((5, 0), (GalroZa.GetRunningSeconds(now - 5), GalroZa.GetRunningSeconds(now + 100)));
-            Assert.InRange((GalroZa.GetServerTime() - DateTime.UtcNow).TotalSeconds, -2, 2);
+            var server = GalroZa.GetServerTime();
+            Player.Run(10);
+            Assert.InRange((GalroZa.GetServerTime() - server).TotalSeconds, 9.9, 10.1);
             var log = Captured(() =>
             {
                 GalroZa.TraceEvent("fw_level", new Dictionary<string, object> { ["n"] = 3 });

@@ -59,7 +59,7 @@ namespace Game.Tests
             Assert.Equal(3, Balls().Length);
             Assert.Equal(2, User.UserData.hammerNum);
             Assert.Null(TestGame.Find("fx_hammer"));
-            int used = UseItems();
+            Assert.Equal(0, UseItems());
 
             TestGame.Run("click hammer/btn_skill", "wait 1", "touch 300 318", "release", "wait 1");
             Assert.Equal(2, Balls().Length);
@@ -68,7 +68,7 @@ namespace Game.Tests
             Assert.Equal(1, User.UserData.hammerNum);
             Assert.Equal("x1", Count("hammer"));
             Assert.Equal(114, TestGame.Find("hammer").transform.position.y, 1);
-            Assert.Equal(used + 1, UseItems());
+            Assert.Equal(1, UseItems());
         }
 
         [Fact]

@@ -1660,6 +1660,7 @@ namespace Game
                 this.ShowHammer(targetBallBase.Position);
                 Sound.Play(Sound.SFX.Hammer, 0);
                 User.SubHammmerNum(1);
+                User.AddActionNumber(ActionType.UseItem, 1);
             }
             this.HideHammer(targetBallBase != null, () =>
             {
@@ -1671,7 +1672,6 @@ namespace Game
             this._window.ShowMenu();
             this._skillType = SkillType.None;
             this.ResetAdviceTime();
-            User.AddActionNumber(ActionType.UseItem, 1);
         }
  
         /// <summary>

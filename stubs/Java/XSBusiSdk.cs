@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using com.dorbero.android.xsbusi;
 using com.unity3d.player;
 using UnityEngine;
 
@@ -72,7 +73,7 @@ namespace com.xstone.android.xsbusi
         static string T(string key) => (string)S["texts"][key];
         static int I(string key) => (int)S[key];
         static bool Flag(string key) => (bool)S["flags"][key];
-        static long NowMs => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        static long NowMs => XSSdk.getCurrentTime();
         static int Level => _watermelons;
         static JsonArray Tiers => S["withdraw"]["tiers"].AsArray();
 
@@ -91,7 +92,7 @@ namespace com.xstone.android.xsbusi
         /// </summary>
         static void Roll()
         {
-            string day = DateTime.Now.ToString("yyyy-MM-dd");
+            string day = XSSdk.Now.ToString("yyyy-MM-dd");
             if (day == _day) return;
             if (_day == null)
             {
@@ -276,7 +277,7 @@ namespace com.xstone.android.xsbusi
             _balance -= amount;
             if (isLucky) _luckyOffers.RemoveAt(lucky);
             else if (Residue(tier) > 0) _residue[id] = Residue(tier) - 1;
-            _records.Add((_records.Count + 1, Money(amount), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
+            _records.Add((_records.Count + 1, Money(amount), XSSdk.Now.ToString("yyyy-MM-dd HH:mm:ss")));
             Send("withdraw", new { code = "0", msg = T("withdrawOk"), refresh = true });
             SyncAmount();
             PushConfig(REWARD_ID_LUCKY, false);

@@ -1,4 +1,4 @@
-// Stand-in for the publisher's Java class com.dorbero.android.xsbusi.XSSdk: logs analytics events, gives the clock as server time and the bound account.
+// Stand-in for the publisher's Java class com.dorbero.android.xsbusi.XSSdk: logs analytics events, gives the clock as server time (the wall clock at the start, advanced with the player's time) and the bound account.
 using System;
 using com.xstone.android.xsbusi;
 using UnityEngine;
@@ -17,7 +17,11 @@ namespace com.dorbero.android.xsbusi
             Debug.Log($"[XSSdk] onEvent {name} {json}");
         }
 
-        public static long getCurrentTime() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        static readonly long _startMs = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
+        public static long getCurrentTime() => _startMs + (long)(Time.realtimeSinceStartupAsDouble * 1000);
+
+        internal static DateTime Now => DateTimeOffset.FromUnixTimeMilliseconds(getCurrentTime()).LocalDateTime;
 
         /// <summary>
         /// The settings' account while the messenger is bound, else "".
