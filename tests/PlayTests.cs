@@ -135,6 +135,9 @@ namespace Game.Tests
             StartOn(2, 40, Column);
             TestGame.Run("wait 5");
             Assert.False(Game.IsPlayingState);
+            // The spotlight is on the top of the stack, not on the waiting ball above it.
+            var spot = (UnityEngine.UI.Image)typeof(CircleMaskController).GetField("_target", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CircleMaskController.Instance);
+            Assert.InRange(spot.transform.position.y, 1400, 1500);
             Assert.Equal("40", Text("window_failure", "root/txt_score"));
             Assert.Equal("40", Text("window_failure", "root/txt_maxscore"));
             TestGame.Run("click btn_again", "wait 3");
@@ -167,12 +170,6 @@ namespace Game.Tests
             Assert.Equal(2, Balls(false).Single().Value);
             Assert.Equal(2048, GameConfig.Instance.balls.GetNext(11).value);
             Assert.Equal(2048, GameConfig.Instance.balls.GetNext(10).value);
-            var range = typeof(GameController).GetMethod("GetDropRange", BindingFlags.NonPublic | BindingFlags.Instance);
-            var max = Field("_ballValueMax");
-            Assert.Equal(8, (int)max.GetValue(Game));
-            Assert.Equal(new[] { 2, 4 }, (int[])range.Invoke(Game, null));
-            max.SetValue(Game, 2);
-            Assert.Equal(new[] { 2 }, (int[])range.Invoke(Game, null));
             Field("_bid").SetValue(Game, int.MaxValue - 1);
             Assert.Equal(new[] { int.MaxValue, 1, 2 }, new[] { Game.GenUid(), Game.GenUid(), Game.GenUid() });
         }

@@ -894,9 +894,10 @@ namespace Game
             //先找最后一个球
             var maxValue = -999f;
             GameBallBase maxValueBall = this._balls[0];
-            for (int i = 0; i < this._balls.Count - 1; i++)
+            for (int i = 0; i < this._balls.Count; i++)
             {
-                if (maxValue < this._balls[i].Top)
+                // The waiting ball is not on the stack, wherever it stands in the list.
+                if (this._balls[i] != this._curBall && maxValue < this._balls[i].Top)
                 {
                     maxValue = this._balls[i].Top;
                     maxValueBall = this._balls[i];
