@@ -42,15 +42,6 @@ namespace Game.Tests
             return folder;
         }
 
-        private static string Captured(Action act)
-        {
-            var old = Console.Out;
-            var sw = new StringWriter();
-            Console.SetOut(sw);
-            try { act(); } finally { Console.SetOut(old); }
-            return sw.ToString();
-        }
-
         private static object Private(object o, string field) => o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
         [Fact]
@@ -228,7 +219,7 @@ namespace Game.Tests
             var server = GalroZa.GetServerTime();
             Player.Run(10);
             Assert.InRange((GalroZa.GetServerTime() - server).TotalSeconds, 9.9, 10.1);
-            var log = Captured(() =>
+            var log = TestGame.Captured(() =>
             {
                 GalroZa.TraceEvent("fw_level", new Dictionary<string, object> { ["n"] = 3 });
                 GalroZa.TraceEvent("fw_plain");
@@ -241,9 +232,9 @@ namespace Game.Tests
             Assert.Equal((null, null, null, null, ""), (JsonParser.ToObject<WXUserInfo>(null), JsonParser.ToObject<BootVersion>("{bad"),
                 JsonParser.ToObject(""), JsonParser.ToObject("[1,"), JsonParser.ToJson(loop)));
 
-            var quiet = Captured(() => { Log.D("fw_d"); Log.E("fw_e"); });
+            var quiet = TestGame.Captured(() => { Log.D("fw_d"); Log.E("fw_e"); });
             Log.Enabled = true;
-            var loud = Captured(() => { Log.D("fw_d"); Log.W("fw_w"); Log.E("fw_e"); });
+            var loud = TestGame.Captured(() => { Log.D("fw_d"); Log.W("fw_w"); Log.E("fw_e"); });
             Log.Enabled = false;
             Assert.Equal(("", "[JA] fw_d\nWarning: [JA] fw_w\nError: [JA] fw_e\n"), (quiet, loud.Replace("\r", "")));
         }

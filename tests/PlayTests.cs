@@ -50,7 +50,7 @@ namespace Game.Tests
             TestGame.Run("release", "click UICanvas/Popup/popup_task/root/btn_close", "wait 1", "touch 300 1500");
             Assert.Equal(300, ball.Position.x, 1);
             Assert.Equal(300, Child("pointer_node", "root/pointer").transform.position.x, 1);
-            TestGame.Run("release", "wait 0.5");
+            Assert.Contains("PlayOneShot sfx_fire", TestGame.Captured(() => TestGame.Run("release", "wait 0.5")));
             Assert.True(ball.PhysicsEnabled && ball.Position.y < 1500);
             Assert.False(Child("pointer_node", "root").activeSelf);
             TestGame.Run("wait 1");
@@ -88,6 +88,8 @@ namespace Game.Tests
             TestGame.Run("wait 1", "click UICanvas/Popup/popup_new_money/root/btn_close", "touch 540 1500", "release", "wait 1.4");
             Assert.Equal(new[] { 8 }, Values());
             Assert.Equal(6, Game.Score);
+            // Each merge is reported to the business side, which counts them for its combo packet.
+            Assert.Equal(2, typeof(com.xstone.android.xsbusi.XSBusiSdk).GetField("_merges", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
             Assert.NotNull(TestGame.Find("fx_combo_bingo"));
             Assert.Equal("txt_combo_two", Child("fx_combo_number", "fx_combo_number_obj/txt_number").GetComponent<UnityEngine.UI.Image>().sprite.name);
             Assert.True(Child("fx_combo_number", "fx_combo_number_obj").activeSelf);

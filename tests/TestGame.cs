@@ -57,6 +57,18 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// What the action writes to standard output (the log).
+        /// </summary>
+        public static string Captured(Action act)
+        {
+            var old = Console.Out;
+            var sw = new StringWriter();
+            Console.SetOut(sw);
+            try { act(); } finally { Console.SetOut(old); }
+            return sw.ToString();
+        }
+
         public static GameObject Find(string name)
         {
             return GameObject.Find(name);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI Selectable and Button: pointer handlers; Button.onClick fires on click while interactable.
+// Stand-in for Unity's UnityEngine.UI Selectable and Button: pointer handlers; Button.onClick fires on click.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -8,33 +8,11 @@ namespace UnityEngine.UI
     {
         Image _image;
 
-        public bool interactable { get; set; } = true;
-
         // The target graphic; defaults to the Image on the same object.
         public Image image
         {
             get => _image != null ? _image : GetComponent<Image>();
             set => _image = value;
-        }
-
-        // Also false under a CanvasGroup that is not interactable.
-        public virtual bool IsInteractable()
-        {
-            if (!interactable)
-            {
-                return false;
-            }
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
-                {
-                    if (g.enabled && !g.interactable)
-                    {
-                        return false;
-                    }
-                }
-            }
-            return true;
         }
 
         public virtual void OnPointerDown(PointerEventData eventData)
@@ -64,7 +42,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && IsInteractable())
+            if (IsActive())
             {
                 onClick.Invoke();
             }

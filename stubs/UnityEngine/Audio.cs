@@ -1,4 +1,4 @@
-// Stand-in for Unity's AudioSource and AudioClip: blank clips; a source keeps its settings and plays no sound; Play and Stop are logged.
+// Stand-in for Unity's AudioSource and AudioClip: blank clips; a source keeps its settings and plays no sound; Play, PlayOneShot and Stop are logged.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -18,6 +18,7 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
+            Debug.Log("AudioSource.PlayOneShot " + clip?.name);
         }
 
         public void Stop()

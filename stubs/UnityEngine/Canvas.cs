@@ -14,7 +14,5 @@ namespace UnityEngine
         public float alpha { get; set; } = 1f;
         // false: nothing under this group takes pointer events.
         public bool blocksRaycasts { get; set; } = true;
-        // false: Selectables under this group ignore the pointer.
-        public bool interactable { get; set; } = true;
     }
 }

@@ -158,8 +158,6 @@ namespace UnityEngine
             return cur;
         }
 
-        public int GetSiblingIndex() => _parent is null ? 0 : _parent.Children.IndexOf(this);
-
         public void SetSiblingIndex(int index)
         {
             if (_parent is null)
@@ -170,9 +168,6 @@ namespace UnityEngine
             list.Remove(this);
             list.Insert(Math.Clamp(index, 0, list.Count), this);
         }
-
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         protected internal override void OnInstantiated(Component source, Func<Object, Object> remap)
         {
