@@ -109,9 +109,11 @@ namespace Game.Tests
         [Fact]
         public void ReachingTheTargetWinsAndStartsTheNextLevelOnTheKeptBoard()
         {
-            StartOn(1, 10, (4, -600), (4, -400));
+            var log = TestGame.Captured(() => StartOn(1, 10, (4, -600), (4, -400)));
             TestGame.Run("wait 1");
+            // The win reports its watermelon and asks for the target packet.
             Assert.Equal(1, global::Vendor.TotalMelonCount);
+            Assert.Contains($"\"realSource\":{com.xstone.android.xsbusi.XSBusiSdk.REWARD_ID_TARGET}", log);
             Assert.NotNull(TestGame.Find("window_success"));
             TestGame.Run("wait 6");
             Assert.Null(TestGame.Find("window_success"));

@@ -40,8 +40,10 @@ namespace Game.Tests
 
         private static string Count(string skill) => At(skill, "btn_skill/num_bg/txt_skill_num")?.GetComponent<TMPro.TMP_Text>().text;
 
-        private static int UseItems() => (int)JsonNode.Parse(XSBusiSdk.getTaskList())["data"]["taskList"].AsArray()
-            .First(t => (int)t["taskTag"] == (int)ActionType.UseItem)["alreadyNum"];
+        private static int Done(ActionType action) => (int)JsonNode.Parse(XSBusiSdk.getTaskList())["data"]["taskList"].AsArray()
+            .First(t => (int)t["taskTag"] == (int)action)["alreadyNum"];
+
+        private static int UseItems() => Done(ActionType.UseItem);
 
         [Fact]
         public void HammerSmashesTheTappedBallAndAMissKeepsTheHammer()
@@ -97,6 +99,7 @@ namespace Game.Tests
 
             TestGame.Run("touch 300 1500", "release", "wait 2", "click hammer/btn_skill", "wait 1");
             Assert.Equal("+1", At("popup_reward_props", "root/txt_num").GetComponent<TMPro.TMP_Text>().text);
+            Assert.Equal(1, Done(ActionType.WatchRV));
             Assert.True(At("hammer", "btn_skill/icon_tv") != null);
             TestGame.Run("click popup_reward_props/root/btn_close", "wait 1");
             Assert.Null(TestGame.Find("popup_reward_props"));
