@@ -79,6 +79,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SentSampleConfigIsQueuedAsItsSourcesPacketAndClaimed()
+        {
+            TestGame.StartPastGuides();
+            // The sample's source is the float packet's, which the game claims at once; the business
+            // side never issued that config, so it refuses it.
+            var log = TestGame.Captured(() => TestGame.Run("option 发送红包数据", "wait 1"));
+            Assert.Contains("\"action\":\"redpacket_got\",\"jsonData\":{\"code\":\"1\"", log);
+        }
+
+        [Fact]
         public void WithNoGameRunningTheGuardedOptionsDoNothing()
         {
             TestGame.Start();
