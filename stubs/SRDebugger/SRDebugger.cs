@@ -10,11 +10,8 @@ namespace SRDebugger
     [AttributeUsage(AttributeTargets.Property)]
     public class IncrementAttribute : Attribute
     {
-        public readonly double Increment;
-
         public IncrementAttribute(double increment)
         {
-            Increment = increment;
         }
     }
 
@@ -53,7 +50,6 @@ namespace SRDebugger.Internal
         public int SortPriority { get; internal set; }
         public object Container { get; internal set; }
         public MemberInfo Member { get; internal set; }
-        public bool IsMethod => Member is MethodInfo;
     }
 
     public class InternalOptionsRegistry

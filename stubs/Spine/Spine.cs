@@ -6,7 +6,6 @@ namespace Spine
 {
     public class TrackEntry
     {
-        internal string name;
         internal bool loop;
         internal int startFrame;
 
@@ -33,7 +32,7 @@ namespace Spine
                 Player.Register(200, Tick);
                 Player.Resetting += () => _playing.Clear();
             }
-            var entry = new TrackEntry { name = animationName, loop = loop, startFrame = _frame };
+            var entry = new TrackEntry { loop = loop, startFrame = _frame };
             _tracks[trackIndex] = entry;
             if (!_playing.Contains(this))
             {

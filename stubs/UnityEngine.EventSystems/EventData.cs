@@ -25,9 +25,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
-
-        public int pointerId { get; set; }
-        public Vector2 position { get; set; }
     }
 
     public interface IEventSystemHandler

@@ -74,8 +74,6 @@ namespace UnityEngine.EventSystems
             GameObject hit = Raycast(touch.position);
             _over = hit != null;
             _data ??= new PointerEventData(this);
-            _data.pointerId = touch.fingerId;
-            _data.position = touch.position;
             if (touch.phase == TouchPhase.Began)
             {
                 Hover(hit);

@@ -3,21 +3,19 @@ namespace UnityEngine
 {
     public struct Ray
     {
-        public Ray(Vector3 origin, Vector3 direction)
+        public Ray(Vector3 origin)
         {
             this.origin = origin;
-            this.direction = direction;
         }
 
         public Vector3 origin { get; set; }
-        public Vector3 direction { get; set; }
     }
 
     public class Camera : Behaviour
     {
         public Ray ScreenPointToRay(Vector3 position)
         {
-            return new Ray(new Vector3(position.x, position.y, 0f), new Vector3(0f, 0f, 1f));
+            return new Ray(new Vector3(position.x, position.y, 0f));
         }
     }
 }

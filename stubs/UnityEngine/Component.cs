@@ -20,13 +20,9 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public bool TryGetComponent<T>(out T component) => _gameObject.TryGetComponent(out component);
-        public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => _gameObject.GetComponentInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => _gameObject.SendMessage(methodName, value, options);
 
         // Called on each copy made by Instantiate after its fields were copied (remap maps originals in the tree to copies).
         // Stand-ins override it when a field needs more than the default copy.
@@ -114,7 +110,7 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string, bool), MethodInfo> _methods = new Dictionary<(Type, string, bool), MethodInfo>();
 
         // A method declared on the script (any visibility) or null: a message takes 0 or 1 parameter
-        // (0 preferred), a lifecycle call exactly as many as it is given.
+        // (0 preferred), a lifecycle call none.
         internal static MethodInfo FindMethod(Type type, string name, bool message = true)
         {
             lock (_methods)
@@ -142,15 +138,15 @@ namespace UnityEngine
             }
         }
 
-        // Lifecycle call: OnApplicationPause/Focus take their flag, the others nothing.
-        internal static bool Call(Behaviour b, string name, object arg = null)
+        // Lifecycle call: a method without parameters.
+        internal static bool Call(Behaviour b, string name)
         {
-            MethodInfo m = FindMethod(b.GetType(), name, arg != null);
-            if (m == null || arg != null && m.GetParameters().Length != 1)
+            MethodInfo m = FindMethod(b.GetType(), name, false);
+            if (m == null)
             {
                 return false;
             }
-            Invoke(b, m, arg);
+            Invoke(b, m, null);
             return true;
         }
 
@@ -194,8 +190,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
-
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 
         public Coroutine StartCoroutine(string methodName, object value)
@@ -207,10 +201,10 @@ namespace UnityEngine
                 return null;
             }
             object[] args = m.GetParameters().Length == 1 ? new[] { value } : null;
-            return StartCoroutine((IEnumerator)m.Invoke(this, args), methodName);
+            return StartCoroutine((IEnumerator)m.Invoke(this, args));
         }
 
-        private Coroutine StartCoroutine(IEnumerator routine, string methodName)
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null)
             {
@@ -221,40 +215,10 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{name}' is inactive!");
                 return null;
             }
-            var co = new Coroutine(this, routine, methodName);
+            var co = new Coroutine(this, routine);
             Coroutine.Running.Add(co);
             co.Step();
             return co;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Coroutine.Running.ToArray())
-            {
-                if (co.Owner == this && co.Root == routine)
-                {
-                    co.Stop();
-                }
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.Owner == this)
-            {
-                routine.Stop();
-            }
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in Coroutine.Running.ToArray())
-            {
-                if (co.Owner == this && co.MethodName == methodName)
-                {
-                    co.Stop();
-                }
-            }
         }
 
         public void StopAllCoroutines()

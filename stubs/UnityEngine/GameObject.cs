@@ -299,8 +299,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
         // An active object by name, or by path "root/child/..." (a leading '/' means a root).
         public static GameObject Find(string name)
         {

@@ -30,16 +30,11 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object o) => o is Object u ? this == u : o == null && _destroyed;
         public override int GetHashCode() => _id;
         public override string ToString() => $"{name} ({GetType().FullName})";
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays);
-        public static Object Instantiate(Object original) => Clone(original, null, false);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false);
 
         // Actual destruction happens at the end of the frame (Player.Step).
         public static void Destroy(Object obj)

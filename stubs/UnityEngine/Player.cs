@@ -217,30 +217,19 @@ namespace UnityEngine
             }
         }
 
-        public static void Pause(bool paused)
-        {
-            Broadcast("OnApplicationPause", paused);
-            if (paused)
-            {
-                PlayerPrefs.Save();
-            }
-        }
-
-        public static void Focus(bool focused) => Broadcast("OnApplicationFocus", focused);
-
         public static void Quit()
         {
-            Broadcast("OnApplicationQuit", null);
+            Broadcast("OnApplicationQuit");
             PlayerPrefs.Save();
         }
 
-        private static void Broadcast(string method, object arg)
+        private static void Broadcast(string method)
         {
             foreach (Behaviour b in Behaviour.Live.ToArray())
             {
                 if (b is MonoBehaviour && !b._destroyed)
                 {
-                    Behaviour.Call(b, method, arg);
+                    Behaviour.Call(b, method);
                 }
             }
         }

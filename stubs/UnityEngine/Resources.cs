@@ -10,8 +10,6 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
@@ -37,10 +35,6 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset() : this("")
-        {
-        }
-
         public TextAsset(string text) => this.text = text;
 
         public string text { get; }
@@ -72,13 +66,11 @@ namespace UnityEngine
         {
         }
 
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; } = new Rect(0, 0, 100, 100);
-        public Vector2 pivot { get; private set; } = new Vector2(50, 50);
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { name = texture?.name ?? "", texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
+            return new Sprite { name = texture?.name ?? "", rect = rect };
         }
     }
 
@@ -105,13 +97,6 @@ namespace UnityEngine
             name = shader?.name ?? "";
         }
 
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            _props = new Dictionary<string, object>(source._props);
-        }
-
         public Shader shader { get; set; }
         public void SetFloat(string prop, float value) => _props[prop] = value;
         public void SetVector(string prop, Vector4 value) => _props[prop] = value;
@@ -126,8 +111,6 @@ namespace UnityEngine
         public static string Folder { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-
-        public static Object Load(string path) => Load(path, typeof(Object));
 
         public static Object Load(string path, Type type)
         {

@@ -72,8 +72,6 @@ namespace UnityEngine
         private enum Wait { Frame, Time, EndOfFrame, Custom, Routine, Async }
 
         internal readonly MonoBehaviour Owner;
-        internal readonly IEnumerator Root;
-        internal readonly string MethodName;
         private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         private Wait _wait;
         private object _on;
@@ -81,11 +79,9 @@ namespace UnityEngine
         private int _frame;
         internal bool Done;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator root)
         {
             Owner = owner;
-            Root = root;
-            MethodName = methodName;
             _stack.Push(root);
         }
 
