@@ -1,4 +1,5 @@
 // Stand-in for DOTween's shortcut extensions (DG.Tweening): DOMove/DOScale/DOAnchorPos/DOFade… on Unity components.
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -6,55 +7,46 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
+        // A tween of one value: read when the tween starts, set from the eased fraction each frame.
+        private static Tweener To<T>(Component target, float duration, Func<T> get, Func<T, float, T> lerp, Action<T> set)
+        {
+            T from = default;
+            return new Tweener(target, duration, () => from = get(), k => set(lerp(from, k)));
+        }
+
+        private static Tweener To(Component target, float endValue, float duration, Func<float> get, Action<float> set)
+        {
+            return To(target, duration, get, (from, k) => from + (endValue - from) * k, set);
+        }
+
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
-            Vector3 from = default;
-            return new Tweener(target, duration, () => from = target.position, k => target.position = Vector3.LerpUnclamped(from, endValue, k));
+            return To(target, duration, () => target.position, (from, k) => Vector3.LerpUnclamped(from, endValue, k), v => target.position = v);
         }
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            float from = 0;
-            return new Tweener(target, duration, () => from = target.position.x, k =>
-            {
-                Vector3 p = target.position;
-                p.x = from + (endValue - from) * k;
-                target.position = p;
-            });
+            return To(target, endValue, duration, () => target.position.x, x => target.position = new Vector3(x, target.position.y, target.position.z));
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            float from = 0;
-            return new Tweener(target, duration, () => from = target.position.y, k =>
-            {
-                Vector3 p = target.position;
-                p.y = from + (endValue - from) * k;
-                target.position = p;
-            });
+            return To(target, endValue, duration, () => target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z));
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
-            Vector3 from = default;
-            return new Tweener(target, duration, () => from = target.localPosition, k => target.localPosition = Vector3.LerpUnclamped(from, endValue, k));
+            return To(target, duration, () => target.localPosition, (from, k) => Vector3.LerpUnclamped(from, endValue, k), v => target.localPosition = v);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            float from = 0;
-            return new Tweener(target, duration, () => from = target.localPosition.y, k =>
-            {
-                Vector3 p = target.localPosition;
-                p.y = from + (endValue - from) * k;
-                target.localPosition = p;
-            });
+            return To(target, endValue, duration, () => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z));
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            Vector3 from = default;
-            return new Tweener(target, duration, () => from = target.localScale, k => target.localScale = Vector3.LerpUnclamped(from, endValue, k));
+            return To(target, duration, () => target.localScale, (from, k) => Vector3.LerpUnclamped(from, endValue, k), v => target.localScale = v);
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
@@ -101,53 +93,32 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
         {
-            Vector2 from = default;
-            return new Tweener(target, duration, () => from = target.anchoredPosition, k => target.anchoredPosition = Vector2.LerpUnclamped(from, endValue, k));
+            return To(target, duration, () => target.anchoredPosition, (from, k) => Vector2.LerpUnclamped(from, endValue, k), v => target.anchoredPosition = v);
         }
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            float from = 0;
-            return new Tweener(target, duration, () => from = target.anchoredPosition.x, k =>
-            {
-                Vector2 p = target.anchoredPosition;
-                p.x = from + (endValue - from) * k;
-                target.anchoredPosition = p;
-            });
+            return To(target, endValue, duration, () => target.anchoredPosition.x, x => target.anchoredPosition = new Vector2(x, target.anchoredPosition.y));
         }
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            float from = 0;
-            return new Tweener(target, duration, () => from = target.anchoredPosition.y, k =>
-            {
-                Vector2 p = target.anchoredPosition;
-                p.y = from + (endValue - from) * k;
-                target.anchoredPosition = p;
-            });
+            return To(target, endValue, duration, () => target.anchoredPosition.y, y => target.anchoredPosition = new Vector2(target.anchoredPosition.x, y));
         }
 
         public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
         {
-            Vector2 from = default;
-            return new Tweener(target, duration, () => from = target.sizeDelta, k => target.sizeDelta = Vector2.LerpUnclamped(from, endValue, k));
+            return To(target, duration, () => target.sizeDelta, (from, k) => Vector2.LerpUnclamped(from, endValue, k), v => target.sizeDelta = v);
         }
 
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
-            float from = 0;
-            return new Tweener(target, duration, () => from = target.alpha, k => target.alpha = from + (endValue - from) * k);
+            return To(target, endValue, duration, () => target.alpha, a => target.alpha = a);
         }
 
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            float from = 0;
-            return new Tweener(target, duration, () => from = target.color.a, k =>
-            {
-                Color c = target.color;
-                c.a = from + (endValue - from) * k;
-                target.color = c;
-            });
+            return To(target, endValue, duration, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a));
         }
     }
 }
