@@ -32,7 +32,7 @@ namespace SYROTO.Variables
         }
 
         /// <summary>
-        /// Numbers arrive as double, colours and vectors as arrays of numbers.
+        /// Numbers arrive as double, colours as arrays of numbers.
         /// </summary>
         static T Convert<T>(object value)
         {
@@ -45,9 +45,6 @@ namespace SYROTO.Variables
             {
                 float F(int i) => i < arr.Length ? System.Convert.ToSingle(arr[i]) : (type == typeof(Color) ? 1f : 0f);
                 if (type == typeof(Color)) return (T)(object)new Color(F(0), F(1), F(2), F(3));
-                if (type == typeof(Vector2)) return (T)(object)new Vector2(F(0), F(1));
-                if (type == typeof(Vector3)) return (T)(object)new Vector3(F(0), F(1), F(2));
-                if (type == typeof(Vector4)) return (T)(object)new Vector4(F(0), F(1), F(2), F(3));
             }
             if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(type))
             {
