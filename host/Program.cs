@@ -32,15 +32,13 @@ namespace Host
         /// <summary>
         /// Starts the player on an app-data folder and creates the scene's first object.
         /// </summary>
-        public static GameObject Start(string dataPath)
+        public static void Start(string dataPath)
         {
-            Directory.CreateDirectory(dataPath);
             Player.Start(dataPath);
             var main = new GameObject("Main");
             main.AddComponent<Game.BootLoader>();
             main.AddComponent<Game.GameStart>();
             Player.Run(1f);
-            return main;
         }
 
         /// <summary>
@@ -96,19 +94,18 @@ namespace Host
         /// <summary>
         /// Presses and releases a UI object, found by name or path, through the EventSystem.
         /// </summary>
-        public static bool Click(string name)
+        private static void Click(string name)
         {
             var go = Topmost(name);
             if (go == null)
             {
                 Console.WriteLine("not found: " + name);
-                return false;
+                return;
             }
             Input.SetTouch(EventSystem.ScreenPointOf(go), TouchPhase.Began);
             Player.Step();
             Input.ClearTouch();
             Player.Run(0.05f);
-            return true;
         }
 
         /// <summary>
@@ -167,7 +164,7 @@ namespace Host
         /// <summary>
         /// The active tree: each object's name, position, text and sprite name.
         /// </summary>
-        public static string Dump()
+        private static string Dump()
         {
             var sb = new StringBuilder();
             foreach (var root in GameObject.Roots)
