@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -25,14 +26,18 @@ namespace Game.Tests
         [Fact]
         public void LoseOptionShowsTheFailureAndTheNextTryStartsAtLevelOne()
         {
-            TestGame.Start();
-            TestGame.Run("option DebugGameWin", "wait 8", "option 立即失败", "wait 4");
+            TestGame.StartPastGuides();
+            // A ball that rests alone on the ground never lands on another: it is hidden, not burst.
+            TestGame.Run("option DebugGameWin", "wait 8", "touch 100 1500", "release", "wait 2", "option 立即失败", "wait 4");
             Assert.NotNull(TestGame.Find("window_failure"));
             Assert.False(GameController.Instance.IsPlayingState);
             TestGame.Run("click window_failure/root/btn_again", "wait 4");
             Assert.Null(TestGame.Find("window_failure"));
             Assert.Equal(1, GameController.Instance.LevelConfig.id);
             Assert.True(GameController.Instance.IsPlayingState);
+            // The lost board is pooled: only the waiting ball is left, a 2 as on an empty board.
+            var ball = Assert.Single(TestGame.Find("ball_node").transform.Cast<Transform>(), b => b.gameObject.activeSelf);
+            Assert.Equal("ball_n2a", ball.Find("image").GetComponent<UnityEngine.UI.Image>().sprite.name);
         }
 
         [Fact]

@@ -936,6 +936,7 @@ namespace Game
                     this.User.UserData.score = 0;
                     this.Score = 0;
  
+                    this._state = GameState.Enter;
                     _disposedBalls.AddRange(this._balls);
                     this.UpdateAllBalls();
                     _window.HideTargetBall();
