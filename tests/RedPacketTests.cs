@@ -42,16 +42,17 @@ namespace Game.Tests
             TestGame.Start();
             TestGame.Run("wait 1", "click btn_close", "wait 3");
             Assert.Equal("0.30元", TestGame.Text(P + "popup_new_money/root/txt_money"));
-            Assert.Equal("<size=33>再赚<color=#DB8C4D>20</color>元</size>\n可提现<color=#FB7E3D>100</color>元", TestGame.Text(Top + "withdrawal/money_prompt/txt_moneyprompt"));
+            Assert.Equal("<size=33>再赚<color=#DB8C4D>0.3</color>元</size>\n可提现<color=#FB7E3D>0.3</color>元", TestGame.Text(Top + "withdrawal/money_prompt/txt_moneyprompt"));
             TestGame.Run("click btn_reward", "wait 0.3");
             Assert.False(Open("popup_new_money"));
             Assert.Equal(0.3f, Balance, 3);
             Assert.NotEqual("0.30元", TestGame.Text(Top + "withdrawal/btn_withdrawal/txt_money"));
             TestGame.Run("wait 1");
             Assert.Equal("0.30元", TestGame.Text(Top + "withdrawal/btn_withdrawal/txt_money"));
+            Assert.Equal("<size=33>再赚<color=#DB8C4D>19.7</color>元</size>\n可提现<color=#FB7E3D>20</color>元", TestGame.Text(Top + "withdrawal/money_prompt/txt_moneyprompt"));
             Assert.Null(TestGame.Find(Top + "targetprompt"));
             TestGame.Run("wait 60");
-            Assert.Equal("领取<color=#DB8C4D>3</color>个红包\r\n即可提现<color=#FB7E3D>0.3</color>元", TestGame.Text(Top + "targetprompt/txt_targetprompt"));
+            Assert.Equal("领取<color=#DB8C4D>2</color>个红包\r\n即可提现<color=#FB7E3D>0.3</color>元", TestGame.Text(Top + "targetprompt/txt_targetprompt"));
         }
 
         [Fact]

@@ -505,8 +505,33 @@ namespace com.xstone.android.xsbusi
 
         #region texts, switches, links
 
-        public static string getGuideBubblesText() => S["guideText"].ToJsonString();
-        public static string getFruitTipText() => S["fruitTipText"].ToJsonString();
+        /// <summary>
+        /// What the balance lacks for the cheapest tier above it, and that tier's balance.
+        /// </summary>
+        public static string getGuideBubblesText()
+        {
+            var next = Tiers.Select(t => Dec(t["balance"])).Where(b => b > _balance).DefaultIfEmpty().Min();
+            return Prompt("guideText", next > 0, Money(next - _balance), Money(next));
+        }
+
+        /// <summary>
+        /// The packets still needed for the first withdrawal, and the type-1 tier's balance.
+        /// </summary>
+        public static string getFruitTipText()
+        {
+            int left = I("firstWithdraw") - _claimedTotal;
+            return Prompt("fruitTipText", left > 0, left.ToString(), (string)Tiers.First(t => (int)t["type"] == 1)["balance"]);
+        }
+
+        /// <summary>
+        /// The settings' prompt with its numbers; phase 0, which the game hides, when nothing is left to reach.
+        /// </summary>
+        static string Prompt(string key, bool open, string firstValue, string secondValue)
+        {
+            var p = S[key];
+            return Json(new { phase = open ? (int)p["phase"] : 0, firstValue, secondValue, showTime = (int)p["showTime"], intervalTime = (int)p["intervalTime"] });
+        }
+
         public static bool isProcessIns() => Flag("isProcessIns");
         public static bool hasWDGuide() => Flag("hasWDGuide");
         public static bool withdrawPop() => Flag("withdrawPop");
