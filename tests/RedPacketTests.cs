@@ -210,6 +210,9 @@ namespace Game.Tests
                 TestGame.Run("wait 2", "click beeItem1/root/btn_bee", "wait 0.5", "click btn_receive", "wait 0.1");
                 Assert.Equal("当前网络异常，领取奖励失败", Toast);
                 Assert.False(Open("popup_lucky_money"));
+                // A claim that the game sends without a check of its own fails at the business side.
+                TestGame.Run("wait 2", "click item_timing_money", "wait 0.1");
+                Assert.Equal("网络连接失败，请检查网络后重试", Toast);
                 Assert.Equal(0f, Balance);
             }
             finally

@@ -88,6 +88,27 @@ namespace com.xstone.android.xsbusi
         static string Json(object o) => JsonSerializer.Serialize(o, Opt);
 
         /// <summary>
+        /// The requests that go to the server and are answered through the callback, with their answer's action.
+        /// </summary>
+        static readonly Dictionary<string, string> Requests = new Dictionary<string, string>
+        {
+            ["getRedPacketRewardConfig"] = "redpacket_config", ["getRedPacketReward"] = "redpacket_got", ["getNewWithdrawConfig"] = "withdraw_config",
+            ["withdraw"] = "withdraw", ["getWithdrawRecord"] = "withdraw_record", ["wxBind"] = "wxbind", ["getTaskReward"] = "task_reward",
+            ["luckDraw"] = "lucky_result", ["startRotaryTableLucky"] = "rotary_table_reward", ["startSignIn"] = "sign_in_reward"
+        };
+
+        /// <summary>
+        /// Offline, a request to the server answers a network failure and changes nothing; true when it did.
+        /// The Java bridge (AndroidJavaClass) asks this before each call.
+        /// </summary>
+        internal static bool Unreachable(string method)
+        {
+            if (Application.internetReachability != NetworkReachability.NotReachable || !Requests.TryGetValue(method, out string action)) return false;
+            Send(action, new { code = "1", msg = T("network") });
+            return true;
+        }
+
+        /// <summary>
         /// Starts the run on first use and resets the daily counters when the date changes.
         /// </summary>
         static void Roll()

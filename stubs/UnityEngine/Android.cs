@@ -1,4 +1,4 @@
-// Stand-in for Unity's AndroidJavaClass: static calls dispatched to the C# class with the Java class's full name.
+// Stand-in for Unity's AndroidJavaClass: static calls dispatched to the C# class with the Java class's full name; offline, the business SDK's server requests fail there.
 using System;
 using System.Reflection;
 
@@ -47,6 +47,10 @@ namespace UnityEngine
         private object Call(string methodName, object[] args)
         {
             args ??= Array.Empty<object>();
+            if (_type == typeof(com.xstone.android.xsbusi.XSBusiSdk) && com.xstone.android.xsbusi.XSBusiSdk.Unreachable(methodName))
+            {
+                return null;
+            }
             foreach (MethodInfo m in _type.GetMethods(Statics))
             {
                 ParameterInfo[] ps = m.GetParameters();
