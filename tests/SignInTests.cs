@@ -84,11 +84,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ReopeningTheSameDayShowsFinishAndASecondSignInIsRefused()
+        public void ReopeningTheSameDayAfterARestartShowsFinishAndASecondSignInIsRefused()
         {
-            OpenSignIn();
-            TestGame.Run("click btn_receive", "wait 1", "click UICanvas/Popup/popup_reward_props/root/btn_close", "wait 1",
-                "click " + Popup + "btn_close", "wait 1", "click item_sign_in", "wait 1");
+            var folder = TestGame.StartPastGuides();
+            TestGame.Run("click item_sign_in", "wait 1", "click btn_receive", "wait 1", "click UICanvas/Popup/popup_reward_props/root/btn_close", "wait 1");
+            // The business side keeps the day signed across a restart on the same folder.
+            TestGame.Restart(folder);
+            TestGame.Run("wait 4", "click item_sign_in", "wait 1");
             Assert.Null(TestGame.Find(Popup + "btn_receive"));
             Assert.NotNull(TestGame.Find(Popup + "btn_finish"));
             Assert.Contains("6天", TestGame.Text(Popup + "txt_title"));

@@ -1,9 +1,10 @@
-// Stand-in for the publisher's Java class com.xstone.android.xsbusi.XSBusiSdk: balance, red packets, withdrawal, tasks, sign-in, wheel and lottery, kept in memory for one run; numbers and texts come from settings.json.
+// Stand-in for the publisher's Java class com.xstone.android.xsbusi.XSBusiSdk: balance, red packets, withdrawal, tasks, sign-in, wheel and lottery, kept in one file in the app-data folder (read when the player starts, written when it quits); numbers and texts come from settings.json.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -30,12 +31,12 @@ namespace com.xstone.android.xsbusi
         static System.Random _rng = new System.Random((int)S["seed"]);
 
         static decimal _balance = Dec(S["startBalance"]);
-        static readonly Dictionary<string, (int source, decimal amount)> _configs = new Dictionary<string, (int, decimal)>();
-        static readonly Dictionary<int, int> _taskCount = new Dictionary<int, int>(), _achCount = new Dictionary<int, int>(), _residue = new Dictionary<int, int>();
-        static readonly HashSet<int> _claimedTasks = new HashSet<int>();
-        static readonly List<(int id, string amount, string date)> _records = new List<(int, string, string)>();
-        static readonly List<(string amount, long expire)> _luckyOffers = new List<(string, long)>();
-        static readonly List<long> _chances = new List<long>();
+        static Dictionary<string, (int source, decimal amount)> _configs = new Dictionary<string, (int, decimal)>();
+        static Dictionary<int, int> _taskCount = new Dictionary<int, int>(), _achCount = new Dictionary<int, int>(), _residue = new Dictionary<int, int>();
+        static HashSet<int> _claimedTasks = new HashSet<int>();
+        static List<(int id, string amount, string date)> _records = new List<(int, string, string)>();
+        static List<(string amount, long expire)> _luckyOffers = new List<(string, long)>();
+        static List<long> _chances = new List<long>();
         static int _seq, _merges, _claimedTotal, _claimedToday, _watermelons, _wheelUsed, _signedDays, _loginDays;
         static string _day, _lastSignDay;
         static bool _newPushed;
@@ -44,7 +45,33 @@ namespace com.xstone.android.xsbusi
         static XSBusiSdk()
         {
             Player.Resetting += Clear;
+            Application.quitting += Save;
         }
+
+        static string StatePath => Path.Combine(Application.persistentDataPath, "xsbusi_state.json");
+        static readonly JsonSerializerOptions StateOpt = new JsonSerializerOptions { IncludeFields = true };
+
+        /// <summary>
+        /// The player's state, as the server keeps it: the fields named with "_" but the random numbers, and the binding.
+        /// </summary>
+        static IEnumerable<FieldInfo> StateFields => typeof(XSBusiSdk).GetFields(BindingFlags.Static | BindingFlags.NonPublic)
+            .Where(f => f.Name.StartsWith("_") && f.Name != nameof(_rng) || f.Name == nameof(Bound));
+
+        /// <summary>
+        /// A folder with no saved state starts from the settings.
+        /// </summary>
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
+        static void Load()
+        {
+            if (!File.Exists(StatePath)) return;
+            var saved = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(StatePath));
+            foreach (var f in StateFields.Where(f => saved.ContainsKey(f.Name)))
+            {
+                f.SetValue(null, saved[f.Name].Deserialize(f.FieldType, StateOpt));
+            }
+        }
+
+        static void Save() => File.WriteAllText(StatePath, JsonSerializer.Serialize(StateFields.ToDictionary(f => f.Name, f => f.GetValue(null)), StateOpt));
 
         /// <summary>
         /// A player reset starts a new run: all state goes back to the settings' start.

@@ -30,6 +30,10 @@ namespace UnityEngine
         public static string identifier => "com.merge.ball";
 
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
+
+        public static event Action quitting;
+
+        internal static void OnQuit() => quitting?.Invoke();
     }
 
     public static class Debug

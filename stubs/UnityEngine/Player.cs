@@ -220,6 +220,7 @@ namespace UnityEngine
         public static void Quit()
         {
             Broadcast("OnApplicationQuit");
+            Application.OnQuit();
             PlayerPrefs.Save();
         }
 
