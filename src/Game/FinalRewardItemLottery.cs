@@ -34,10 +34,10 @@ namespace Game
         public void InitWithData(long stamp)
         {
             _id = stamp;
-            // The stamp is converted and compared with UtcNow, so a stamp already in the past
+            // The stamp is converted and compared with the server time, so a stamp already in the past
             // gives a negative count and the item times out at once.
             DateTime time = GalroZa.TimeStampToDate(stamp);
-            int num = (int)(time - DateTime.UtcNow).TotalSeconds;
+            int num = (int)(time - GalroZa.GetServerTime()).TotalSeconds;
             StartCountDown(num);
         }
 

@@ -76,7 +76,7 @@ namespace Game
             // The draw id is a timestamp for the draw deadline; the seconds left until it drive
             // the countdown. A past time gives zero or less and times out at once.
             var date = GalroZa.TimeStampToDate(_luckyDrawVo.id);
-            _remainingTime = (int)(date - DateTime.UtcNow).TotalSeconds;
+            _remainingTime = (int)(date - GalroZa.GetServerTime()).TotalSeconds;
 
             this.StartCountDown(_remainingTime);
             this.InitLottery(_luckyDrawVo.datas);
