@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -87,51 +86,23 @@ namespace Game.Tests
         [Fact]
         public void AccountShowsWhileBoundAndCancelUnbinds()
         {
-            var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
-            probe.Stop();
-            using var listener = new HttpListener();
-            listener.Prefixes.Add(url);
-            listener.Start();
-            string asked = null;
-            listener.BeginGetContext(r =>
-            {
-                var c = listener.EndGetContext(r);
-                asked = c.Request.Url.AbsolutePath;
-                c.Response.Close();
-            }, null);
-            var old = (string)Settings["account"]["wx_uavatar"];
-            Settings["account"]["wx_uavatar"] = url + "avatar.png";
-            try
-            {
-                TestGame.Start();
-                Vendor.Instance.WXBind(null);
-                TestGame.Run("click popup_guide_hand/btn_close");
-                OpenSettings();
-                Assert.Equal("测试玩家", TestGame.Text(Setting + "txt_name"));
-                Assert.Equal("phoneid: 20000001", TestGame.Text(Setting + "txt_gameid"));
-                // The fetch takes real time; the player loop runs on until the avatar is set.
-                for (int i = 0; i < 250 && Sprite(Setting + "icon") == null; i++)
-                {
-                    System.Threading.Thread.Sleep(20);
-                    TestGame.Run("wait 0.02");
-                }
-                Assert.Equal("/avatar.png", asked);
-                Assert.NotNull(TestGame.Find<Image>(Setting + "icon").sprite);
+            TestGame.Start();
+            Vendor.Instance.WXBind(null);
+            TestGame.Run("click popup_guide_hand/btn_close");
+            OpenSettings();
+            Assert.Equal("测试玩家", TestGame.Text(Setting + "txt_name"));
+            Assert.Equal("phoneid: 20000001", TestGame.Text(Setting + "txt_gameid"));
+            // The avatar is fetched from its file:// address: the image beside the settings, 64x64.
+            TestGame.Run("wait 0.1");
+            Assert.Equal(64, TestGame.Find<Image>(Setting + "icon").sprite.rect.width);
 
-                TestGame.Run("click btn_cancel");
-                Assert.False(Vendor.Instance.IsWXBind);
-                Assert.Equal("球球对对碰", TestGame.Text(Setting + "txt_name"));
-                Assert.Equal("npc_a03", Sprite(Setting + "icon"));
-                Assert.Equal("账号已成功注销，将在7日内审核", TestGame.Text("UICanvas/Toast/popup_toast/root/canvas_group/content/label"));
-                TestGame.Run("wait 2.5", "click btn_cancel");
-                Assert.Equal("账号尚未登录，请先绑定微信", TestGame.Text("UICanvas/Toast/popup_toast/root/canvas_group/content/label"));
-            }
-            finally
-            {
-                Settings["account"]["wx_uavatar"] = old;
-            }
+            TestGame.Run("click btn_cancel");
+            Assert.False(Vendor.Instance.IsWXBind);
+            Assert.Equal("球球对对碰", TestGame.Text(Setting + "txt_name"));
+            Assert.Equal("npc_a03", Sprite(Setting + "icon"));
+            Assert.Equal("账号已成功注销，将在7日内审核", TestGame.Text("UICanvas/Toast/popup_toast/root/canvas_group/content/label"));
+            TestGame.Run("wait 2.5", "click btn_cancel");
+            Assert.Equal("账号尚未登录，请先绑定微信", TestGame.Text("UICanvas/Toast/popup_toast/root/canvas_group/content/label"));
         }
 
         [Fact]

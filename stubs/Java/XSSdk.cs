@@ -1,5 +1,6 @@
-// Stand-in for the publisher's Java class com.dorbero.android.xsbusi.XSSdk: logs analytics events, gives the clock as server time (the wall clock at the start, advanced with the player's time) and the bound account.
+// Stand-in for the publisher's Java class com.dorbero.android.xsbusi.XSSdk: logs analytics events, gives the clock as server time (the wall clock at the start, advanced with the player's time) and the bound account, whose avatar is the image beside settings.json.
 using System;
+using System.IO;
 using com.xstone.android.xsbusi;
 using UnityEngine;
 
@@ -24,8 +25,15 @@ namespace com.dorbero.android.xsbusi
         internal static DateTime Now => DateTimeOffset.FromUnixTimeMilliseconds(getCurrentTime()).LocalDateTime;
 
         /// <summary>
-        /// The settings' account while the messenger is bound, else "".
+        /// The settings' account while the messenger is bound, else "". An avatar file://NAME is the file NAME beside the settings.
         /// </summary>
-        public static string getUserInfo() => XSBusiSdk.Bound ? XSBusiSdk.S["account"].ToJsonString() : "";
+        public static string getUserInfo()
+        {
+            if (!XSBusiSdk.Bound) return "";
+            var account = XSBusiSdk.S["account"].DeepClone();
+            string avatar = (string)account["wx_uavatar"];
+            if (avatar.StartsWith("file://")) account["wx_uavatar"] = new Uri(Path.Combine(AppContext.BaseDirectory, avatar.Substring(7))).AbsoluteUri;
+            return account.ToJsonString();
+        }
     }
 }

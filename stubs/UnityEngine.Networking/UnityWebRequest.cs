@@ -1,6 +1,8 @@
-// Stand-in for Unity's UnityEngine.Networking web requests: real HTTP through HttpClient on a background task, finished on the player's thread.
+// Stand-in for Unity's UnityEngine.Networking web requests: real HTTP through HttpClient on a background task, finished on the player's thread; file:// addresses read from disk.
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
+using System.IO;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -52,11 +54,18 @@ namespace UnityEngine.Networking
         }
 
         /// <summary>
-        /// Offline (Application.internetReachability) fails at once as a network error.
+        /// A file:// address reads the file. Offline (Application.internetReachability) other addresses fail at once as a network error.
         /// </summary>
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var op = new UnityWebRequestAsyncOperation(this);
+            if (url.StartsWith("file://"))
+            {
+                string path = new Uri(url).LocalPath;
+                bool found = File.Exists(path);
+                Player.Post(() => Finish(op, 0, found ? File.ReadAllBytes(path) : null, found ? null : "Cannot connect to destination host", !found));
+                return op;
+            }
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {
                 Player.Post(() => Finish(op, 0, null, "Cannot resolve destination host", true));
@@ -132,7 +141,7 @@ namespace UnityEngine.Networking
     }
 
     /// <summary>
-    /// Keeps the bytes; the texture is a blank placeholder whatever they hold.
+    /// Keeps the bytes; a PNG's become a texture of its size (its pixels are not drawn), anything else a blank placeholder.
     /// </summary>
     public sealed class DownloadHandlerTexture : DownloadHandler
     {
@@ -142,6 +151,8 @@ namespace UnityEngine.Networking
         {
         }
 
-        public Texture2D texture => _texture ??= new Texture2D(256, 256);
+        public Texture2D texture => _texture ??= data != null && data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G'
+            ? new Texture2D(BinaryPrimitives.ReadInt32BigEndian(data.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(data.AsSpan(20)))
+            : new Texture2D(256, 256);
     }
 }
