@@ -17,7 +17,7 @@ namespace Game.Tests
         private const string Award = "UICanvas/Popup/popup_finalreward_award/root/";
 
         private static string Toast => TestGame.Text("UICanvas/Toast/popup_toast/root/canvas_group/content/label");
-        private static string Balance => TestGame.Find("btn_withdrawal").GetComponentInChildren<TMP_Text>().text;
+        private static string Balance => TestGame.Text(TestGame.Money);
         private static decimal Money(string text) => decimal.Parse(text.TrimEnd('元'), CultureInfo.InvariantCulture);
         private static JsonNode Settings => JsonNode.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "settings.json")));
 

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -15,23 +13,7 @@ namespace Game.Tests
         /// <summary>
         /// Runs the commands and returns what the game wrote to standard output meanwhile.
         /// </summary>
-        private static string Output(params string[] commands) => Output(() => TestGame.Run(commands));
-
-        private static string Output(Action act)
-        {
-            var old = Console.Out;
-            var writer = new StringWriter();
-            Console.SetOut(writer);
-            try
-            {
-                act();
-            }
-            finally
-            {
-                Console.SetOut(old);
-            }
-            return writer.ToString();
-        }
+        private static string Output(params string[] commands) => TestGame.Captured(() => TestGame.Run(commands));
 
         private const string Setting = "UICanvas/Popup/popup_setting/root/";
 
@@ -54,7 +36,7 @@ namespace Game.Tests
             Assert.Equal("btn_voice_off_01", Sprite(Setting + "btn_sound"));
             Assert.Equal("btn_music_off_01", Sprite(Setting + "btn_music"));
 
-            Assert.DoesNotContain("AudioSource.Play", Output(() => TestGame.Restart(folder)));
+            Assert.DoesNotContain("AudioSource.Play", TestGame.Captured(() => TestGame.Restart(folder)));
             OpenSettings();
             Assert.Contains("AudioSource.Play bgm_1", Output("click btn_music"));
             Assert.Equal("btn_voice_off_01", Sprite(Setting + "btn_sound"));

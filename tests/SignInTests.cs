@@ -1,6 +1,5 @@
 using System.Linq;
 using LanvaTec.Data;
-using SYROTO.Variables;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -36,11 +35,8 @@ namespace Game.Tests
             return day.Find("txt_day").GetComponent<TextMeshProUGUI>().color;
         }
 
-        private static Color LayoutColor(Transform day, string name)
-        {
-            Assert.True(day.GetComponent<Variables>().TryGet(name, out Color color));
-            return color;
-        }
+        // The item layout's colours (signinItem.prefab.json).
+        private static readonly Color Today = new Color(1, 0.45f, 0.1f, 1), Green = new Color(0.25f, 0.6f, 0.3f, 1), Purple = new Color(0.5f, 0.3f, 0.7f, 1);
 
         private static bool Signed(Transform day)
         {
@@ -56,9 +52,9 @@ namespace Game.Tests
             Assert.Equal(Enumerable.Range(1, 7).Select(d => $"第{d}天"), days.Select(d => d.Find("txt_day").GetComponent<TextMeshProUGUI>().text));
             Assert.Equal(new[] { "yellow", "green", "purple", "green" }, days.Take(4).Select(Bg));
             Assert.Equal(new[] { "hongbao", "libao" }, days.Take(2).Select(d => d.Find("icon").GetComponent<Image>().sprite.name));
-            Assert.Equal(LayoutColor(days[0], "today_color"), DayColor(days[0]));
-            Assert.Equal(LayoutColor(days[1], "green_color"), DayColor(days[1]));
-            Assert.Equal(LayoutColor(days[2], "purple_color"), DayColor(days[2]));
+            Assert.Equal(Today, DayColor(days[0]));
+            Assert.Equal(Green, DayColor(days[1]));
+            Assert.Equal(Purple, DayColor(days[2]));
             Assert.DoesNotContain(days, Signed);
             Assert.NotNull(TestGame.Find(Popup + "btn_receive"));
             Assert.Null(TestGame.Find(Popup + "btn_finish"));
@@ -72,15 +68,15 @@ namespace Game.Tests
             var days = Days();
             Assert.True(Signed(days[0]));
             Assert.Equal("purple", Bg(days[0]));
-            Assert.Equal(LayoutColor(days[0], "purple_color"), DayColor(days[0]));
+            Assert.Equal(Purple, DayColor(days[0]));
             Assert.DoesNotContain("yellow", days.Select(Bg));
             Assert.False(Signed(days[1]));
             Assert.Equal("+0.3元", TestGame.Text("UICanvas/Popup/popup_reward_props/root/txt_num"));
-            Assert.Equal("0.30元", TestGame.Find("btn_withdrawal").GetComponentInChildren<TMP_Text>().text);
+            Assert.Equal("0.30元", TestGame.Text(TestGame.Money));
             Assert.Null(TestGame.Find(Popup + "btn_receive"));
 
             TestGame.Run("click UICanvas/Popup/popup_reward_props/root/btn_close", "wait 1", "click " + Popup + "btn_finish", "wait 0.3");
-            Assert.Equal("明日可签到", TestGame.Find("popup_toast").GetComponentInChildren<TMP_Text>().text);
+            Assert.Equal("明日可签到", TestGame.Text("UICanvas/Toast/popup_toast/root/canvas_group/content/label"));
         }
 
         [Fact]
@@ -102,7 +98,7 @@ namespace Game.Tests
             TestGame.Run("wait 0.5");
             Assert.False(answer.Success);
             Assert.False(Days()[1].Find("confirm").gameObject.activeSelf);
-            Assert.Equal("0.30元", TestGame.Find("btn_withdrawal").GetComponentInChildren<TMP_Text>().text);
+            Assert.Equal("0.30元", TestGame.Text(TestGame.Money));
             Assert.Null(TestGame.Find("popup_reward_props"));
         }
     }

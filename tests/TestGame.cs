@@ -80,6 +80,11 @@ namespace Game.Tests
             return go == null ? null : go.GetComponent<T>();
         }
 
+        /// <summary>
+        /// The main window's balance label.
+        /// </summary>
+        public const string Money = "UICanvas/Content/window_game_main/root/top_anchor/top/withdrawal/btn_withdrawal/txt_money";
+
         public static string Text(string name)
         {
             return Find<TMPro.TMP_Text>(name)?.text;

@@ -52,7 +52,7 @@ namespace Game.Tests
         private static string LastToast()
         {
             var layer = TestGame.Find("UICanvas/Toast").transform;
-            return layer.GetChild(layer.childCount - 1).GetComponentInChildren<TMP_Text>().text;
+            return layer.GetChild(layer.childCount - 1).Find("root/canvas_group/content/label").GetComponent<TMP_Text>().text;
         }
 
         [Fact]

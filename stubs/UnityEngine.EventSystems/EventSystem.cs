@@ -96,7 +96,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        // Enter/exit for every object whose subtree the pointer moved into or out of.
+        // Exit for every object whose subtree the pointer moved out of.
         void Hover(GameObject hit)
         {
             if (hit == _entered)
@@ -111,13 +111,6 @@ namespace UnityEngine.EventSystems
                 if (!newChain.Contains(go))
                 {
                     Send<IPointerExitHandler>(go, h => h.OnPointerExit(_data));
-                }
-            }
-            foreach (GameObject go in newChain)
-            {
-                if (!oldChain.Contains(go))
-                {
-                    Send<IPointerEnterHandler>(go, h => h.OnPointerEnter(_data));
                 }
             }
         }

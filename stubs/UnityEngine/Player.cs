@@ -167,7 +167,7 @@ namespace UnityEngine
                 }
             }
             ForEachStarted(live, "Update");
-            Coroutine.RunFrame(false);
+            Coroutine.RunFrame();
             ForEachStarted(live, "LateUpdate");
             foreach (var s in systems)
             {
@@ -176,7 +176,6 @@ namespace UnityEngine
                     Safe(s.tick);
                 }
             }
-            Coroutine.RunFrame(true);
             FlushDestroy();
         }
 

@@ -15,10 +15,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) => Seconds = seconds;
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -69,7 +65,7 @@ namespace UnityEngine
     {
         internal static readonly List<Coroutine> Running = new List<Coroutine>();
 
-        private enum Wait { Frame, Time, EndOfFrame, Custom, Routine, Async }
+        private enum Wait { Frame, Time, Custom, Routine, Async }
 
         internal readonly MonoBehaviour Owner;
         private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
@@ -140,9 +136,6 @@ namespace UnityEngine
                     _wait = Wait.Time;
                     _until = Time.timeAsDouble + w.Seconds - 1e-9;
                     return false;
-                case WaitForEndOfFrame:
-                    _wait = Wait.EndOfFrame;
-                    return false;
                 case CustomYieldInstruction c:
                     _wait = Wait.Custom;
                     return !c.keepWaiting;
@@ -177,15 +170,13 @@ namespace UnityEngine
                     return ((Coroutine)_on).Done;
                 case Wait.Async:
                     return ((AsyncOperation)_on).isDone;
-                case Wait.EndOfFrame:
-                    return false;
                 default:
                     return true;
             }
         }
 
-        // One pass of the frame's coroutine phase (endOfFrame: the WaitForEndOfFrame pass).
-        internal static void RunFrame(bool endOfFrame)
+        // One pass of the frame's coroutine phase.
+        internal static void RunFrame()
         {
             foreach (Coroutine co in Running.ToArray())
             {
@@ -198,7 +189,7 @@ namespace UnityEngine
                     co.Stop();
                     continue;
                 }
-                if (endOfFrame ? co._wait == Wait.EndOfFrame : co.Ready())
+                if (co.Ready())
                 {
                     co.Step();
                 }
