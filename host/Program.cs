@@ -16,6 +16,8 @@ namespace Host
         {
             Console.OutputEncoding = Encoding.UTF8;
             var dataPath = args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "appdata");
+            // --offline takes the network away before the first frame, as `offline on` does later.
+            Application.Offline = args.Length > 1 && args[1] == "--offline";
             Start(dataPath);
             string line;
             while ((line = Console.ReadLine()) != null)
