@@ -46,9 +46,9 @@ namespace Game.Tests
             TestGame.Run("click btn_reward", "wait 0.3");
             Assert.False(Open("popup_new_money"));
             Assert.Equal(0.3f, Balance, 3);
-            Assert.NotEqual("0.30元", TestGame.Text(Top + "withdrawal/btn_withdrawal/txt_money"));
+            Assert.NotEqual("0.30元", TestGame.Text(TestGame.Money));
             TestGame.Run("wait 1");
-            Assert.Equal("0.30元", TestGame.Text(Top + "withdrawal/btn_withdrawal/txt_money"));
+            Assert.Equal("0.30元", TestGame.Text(TestGame.Money));
             Assert.Equal("<size=33>再赚<color=#DB8C4D>19.7</color>元</size>\n可提现<color=#FB7E3D>20</color>元", TestGame.Text(Top + "withdrawal/money_prompt/txt_moneyprompt"));
             Assert.Null(TestGame.Find(Top + "targetprompt"));
             TestGame.Run("wait 60");

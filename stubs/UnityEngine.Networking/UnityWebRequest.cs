@@ -62,8 +62,8 @@ namespace UnityEngine.Networking
             if (url.StartsWith("file://"))
             {
                 string path = new Uri(url).LocalPath;
-                bool found = File.Exists(path);
-                Player.Post(() => Finish(op, 0, found ? File.ReadAllBytes(path) : null, found ? null : "Cannot connect to destination host", !found));
+                byte[] bytes = File.Exists(path) ? File.ReadAllBytes(path) : null;
+                Player.Post(() => Finish(op, 0, bytes, bytes == null ? "Cannot connect to destination host" : null, bytes == null));
                 return op;
             }
             if (Application.internetReachability == NetworkReachability.NotReachable)
