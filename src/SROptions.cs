@@ -63,6 +63,10 @@ public class SROptions : INotifyPropertyChanged
         [Category(K_CAT_PARAMS), DisplayNameAttribute("重置物理参数")]
         public void ResetAllPhysicParams()
         {
+            if(Game.GameController.Instance == null)
+            {
+                return;
+            }
             Game.GameController.Instance.ResetPhysicParams();
         }
 

@@ -17,6 +17,7 @@ public class UIButton : Button, IPointerDownHandler,IPointerExitHandler,IPointer
 
     protected override void Awake()
     {
+        base.Awake();
         lastVect = transform.localScale;
         // Pressed scale is the resting scale minus 0.1 on each axis, e.g. (1,1,1) becomes
         // (0.9,0.9,0.9). Both are captured once here.
@@ -59,8 +60,13 @@ public class UIButton : Button, IPointerDownHandler,IPointerExitHandler,IPointer
         {
             transform.DOScale(lastVect, distant);
         }
-        // The callback fires on release, separately from the Button's own onClick.
-        if(isClick)
+    }
+    public override void OnPointerClick(PointerEventData eventData)
+    {
+        base.OnPointerClick(eventData);
+        // The callback fires with the Button's own onClick: a release on the button while it is
+        // interactable.
+        if(isClick && IsActive() && IsInteractable())
         {
             OnClickEvent();
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -83,6 +84,26 @@ namespace Game.Tests
             Player.Run(2f);
             Assert.False(b.Active);
             Assert.Same(b, get());
+        }
+
+        [Fact]
+        public void CollisionListenerListsWhatStaysInItsTrigger()
+        {
+            Fresh();
+            var zone = new GameObject("zone");
+            var box = zone.AddComponent<BoxCollider2D>();
+            box.size = new Vector2(400, 200);
+            box.isTrigger = true;
+            var listener = zone.AddComponent<CollisionListener>();
+            var ball = new GameObject("ball");
+            ball.transform.position = new Vector3(0, 300, 0);
+            ball.AddComponent<CircleCollider2D>().radius = 20;
+            ball.AddComponent<Rigidbody2D>();
+            Player.Run(0.75f);
+            Assert.Equal((ball, 0), (Assert.Single(listener.StayTriggerObjects), listener.StayCollisionObjects.Count));
+            Player.Run(0.5f);
+            Assert.True(ball.transform.position.y < -150);
+            Assert.Empty(listener.StayTriggerObjects);
         }
 
         [Fact]
@@ -215,6 +236,18 @@ namespace Game.Tests
             int now = GalroZa.TimeStampNow;
             Assert.InRange(now - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), -1, 1);
             Assert.Equal(new DateTime(1970, 1, 1, 0, 0, 10), GalroZa.TimeStampToDate(10));
+            // Away from UTC, a stamp reads back as the local time it was made from.
+            Environment.SetEnvironmentVariable("TZ", "Asia/Shanghai");
+            CultureInfo.CurrentCulture.ClearCachedData();
+            try
+            {
+                Assert.Equal(1700000000, GalroZa.DateToTimeStamp(GalroZa.TimeStampToDate(1700000000)));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", null);
+                CultureInfo.CurrentCulture.ClearCachedData();
+            }
             Assert.Equal((5, 0), (GalroZa.GetRunningSeconds(now - 5), GalroZa.GetRunningSeconds(now + 100)));
             var server = GalroZa.GetServerTime();
             Player.Run(10);
@@ -277,6 +310,10 @@ namespace Game.Tests
             Assert.Equal(1, clicks);
             TestGame.Run("wait 1", "click fw_btn");
             Assert.Equal(2, clicks);
+            TestGame.Run("wait 1", $"touch {at.x} {at.y}", "touch 10 10", "release", "wait 0.1");
+            btn.interactable = false;
+            TestGame.Run("click fw_btn");
+            Assert.Equal(2, clicks);
 
             var times = new List<float>();
             float v = 0;
@@ -311,7 +348,7 @@ namespace Game.Tests
             scroll.UpdateHeight(1, 638, 0, 288);
             var one = ((RectTransform)scroll.transform).sizeDelta.y;
             scroll.UpdateHeight(3, 638, 0, 288);
-            Assert.Equal((338f, 638f), (one, ((RectTransform)scroll.transform).sizeDelta.y));
+            Assert.Equal((328f, 638f), (one, ((RectTransform)scroll.transform).sizeDelta.y));
 
             var spineGo = node("fw_spine");
             spineGo.AddComponent<Spine.Unity.SkeletonGraphic>();

@@ -115,7 +115,10 @@ namespace Game.Tests
             Assert.Equal(1, global::Vendor.TotalMelonCount);
             Assert.Contains($"\"realSource\":{com.xstone.android.xsbusi.XSBusiSdk.REWARD_ID_TARGET}", log);
             Assert.NotNull(TestGame.Find("window_success"));
-            TestGame.Run("wait 6");
+            // The level's start delay does not turn the won level back to play.
+            TestGame.Run("wait 1");
+            Assert.False(Game.IsPlayingState);
+            TestGame.Run("wait 5");
             Assert.Null(TestGame.Find("window_success"));
             Assert.Equal(2, Game.LevelConfig.id);
             Assert.Equal("ball_n64a", Sprite());
@@ -139,6 +142,8 @@ namespace Game.Tests
             StartOn(2, 40, Column);
             TestGame.Run("wait 5");
             Assert.False(Game.IsPlayingState);
+            // A merge in the loss animation collects a ball that the clear pools too: it goes to the pool once.
+            Game.CollectBall(((System.Collections.Generic.List<GameBallBase>)Field("_balls").GetValue(Game))[0]);
             // The spotlight is on the top of the stack, not on the waiting ball above it.
             var spot = (UnityEngine.UI.Image)typeof(CircleMaskController).GetField("_target", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CircleMaskController.Instance);
             Assert.InRange(spot.transform.position.y, 1400, 1500);
@@ -147,6 +152,8 @@ namespace Game.Tests
             TestGame.Run("click btn_again", "wait 3");
             Assert.True(Game.IsPlayingState);
             Assert.Empty(Values());
+            var pool = (System.Collections.Generic.Stack<GameBallBase>)Field("_poolBalls").GetValue(Game);
+            Assert.Equal(pool.Count, pool.Distinct().Count());
             Assert.Equal((1, "0"), (Game.LevelConfig.id, TestGame.Text("tmp_score")));
             Assert.Equal("ball_n32a", Sprite());
             var saved = UserDataIO.LoadOrCreat();

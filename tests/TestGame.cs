@@ -18,12 +18,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A fresh start, as a new process would have it: no objects, no bound events, no singletons.
+        /// A fresh start, as a new process would have it: online, no objects, no bound events, no singletons.
         /// </summary>
         public static string Start(string folder = null)
         {
             folder = folder ?? NewFolder();
             Player.Reset();
+            Application.Offline = false;
             GEvent.EventTable.Clear();
             ClearStatics();
             Host.Program.Start(folder);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -132,6 +133,22 @@ namespace Game.Tests
         [Fact]
         public void RecordsShowEachStateAndSumOnlyThePaidOnes()
         {
+            var culture = CultureInfo.CurrentCulture;
+            // A device whose decimal separator is a comma still reads the dot amounts.
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                OpenWithdrawal(0, false);
+                UIMan.Instance.OpenPopup<PopupWithdrawalRecord>(G.Address.PopupWithdrawalRecord);
+                Vendor.Instance.OnGetSDKData("{\"action\":\"withdraw_record\",\"jsonData\":{\"code\":\"0\",\"data\":[" +
+                    "{\"amount\":\"0.3\",\"date\":\"2026-01-02 03:04:05\",\"status\":1},{\"amount\":\"1\",\"date\":\"2026-01-04 00:00:00\",\"status\":1}]}}");
+                Assert.Equal($"<color=yellow>{1.3f:F}元</color>", TestGame.Text("UICanvas/Popup/popup_withdrawal_record/root/txt_money"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
             OpenWithdrawal(0, false);
             UIMan.Instance.OpenPopup<PopupWithdrawalRecord>(G.Address.PopupWithdrawalRecord);
             Vendor.Instance.OnGetSDKData("{\"action\":\"withdraw_record\",\"jsonData\":{\"code\":\"0\",\"data\":[" +
@@ -161,6 +178,11 @@ namespace Game.Tests
             Assert.Equal("1.提现需先绑定微信账号。\n2.每档提现需满足该档的条件。\n3.提现申请提交后1～3个工作日到账。\n", TestGame.Text(Rules + "label_info"));
             TestGame.Run("click popup_rules/root/btn_close", "wait 0.5");
             Assert.Null(TestGame.Find("popup_rules"));
+
+            // Before the config has come, the instructions open empty.
+            TestGame.Run("click popup_withdrawal/root/btn_close", "wait 1", "offline on", "click btn_withdrawal", "wait 1", "click btn_details02", "wait 0.5");
+            Assert.NotNull(TestGame.Find(Rules + "title_instructions"));
+            Assert.Equal("", TestGame.Text(Rules + "label_info"));
         }
     }
 }

@@ -104,12 +104,14 @@ namespace Game
         {
             OnTrigger?.Invoke(K_ON_TRIGGER_ENTER, other);
 
-            AddObject(_stayCollisionObjects, other.gameObject);
+            AddObject(_stayTriggerObjects, other.gameObject);
         }
 
         private void OnTriggerExit2D(Collider2D other)
         {
             OnTrigger?.Invoke(K_ON_TRIGGER_EXIT, other);
+
+            RemoveObject(_stayTriggerObjects, other.gameObject);
         }
 
         private void OnTriggerStay2D(Collider2D other)

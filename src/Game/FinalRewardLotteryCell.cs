@@ -9,6 +9,7 @@ namespace Game
         TextMeshProUGUI txtTitle;
         TextMeshProUGUI txtMoney;
         Image image;
+        Vector3 _titlePos;
 
         protected override void OnCreateOver()
         {
@@ -16,22 +17,23 @@ namespace Game
             txtTitle = this.FindUI<TextMeshProUGUI>("txt_title");
             txtMoney = this.FindUI<TextMeshProUGUI>("txt_money");
             image = this.FindUI<Image>("image");
+            _titlePos = txtTitle.transform.localPosition;
         }
 
         /// <summary>
-        /// The cell can be reused, so both optional parts are hidden first and only the one
-        /// matching rewardType is shown.
+        /// The cell can be reused, so both optional parts are hidden and the title put back first,
+        /// and only the part matching rewardType is shown.
         /// </summary>
         public void InitWithData(LuckydrawData data,bool randomMoney = false)
         {
             image.gameObject.SetActive(false);
             txtMoney.gameObject.SetActive(false);
+            txtTitle.transform.localPosition = _titlePos;
             
             if (data.rewardType == 1)
             {
                 image.gameObject.SetActive(true);
-                // This shift adds to the current position, so each call with rewardType 1 moves
-                // the title another 30 up.
+                // The title sits 30 above its layout position.
                 Vector3 pos = txtTitle.transform.localPosition;
                 pos.y += 30;
                 txtTitle.transform.localPosition = pos;

@@ -60,10 +60,10 @@ namespace Game
             {
                 if (!bird.activeSelf)
                     break;
-                // The total _moveTime is split evenly over the segments; 6 waypoints give 25/6 ≈
-                // 4.2 s per tween.
-                bird.transform.DOMove(_pathList[i], _moveTime / _pathList.Length).SetEase(Ease.Linear);
-                yield return new WaitForSeconds(_moveTime / _pathList.Length);
+                // The total _moveTime is split evenly over the segments; 6 waypoints make 5
+                // segments of 25/5 = 5 s each.
+                bird.transform.DOMove(_pathList[i], _moveTime / (_pathList.Length - 1)).SetEase(Ease.Linear);
+                yield return new WaitForSeconds(_moveTime / (_pathList.Length - 1));
             }
 
             // Reaching the end unclicked hides the bird and schedules the next flight after

@@ -483,10 +483,14 @@ namespace Game
 
         /// <summary>
         /// Returns a ball to the pool and removes it from the active list. Callers must not do this
-        /// while iterating _balls.
+        /// while iterating _balls. A ball no longer in the active list is in the pool already.
         /// </summary>
         private void SaveBallToPool(GameBallBase ball)
         {
+            if (!this._balls.Contains(ball))
+            {
+                return;
+            }
             ball.Restored();
             this._balls.Remove(ball);
             this._poolBalls.Push(ball);
@@ -773,7 +777,11 @@ namespace Game
             }
             UI.Delay(timeScale, () =>
             {
-                this._state = GameState.Playing;
+                // A level already won on its kept board stays won.
+                if (this._state == GameState.Enter)
+                {
+                    this._state = GameState.Playing;
+                }
  
                 if (this.User.IsGuide)
                 {
@@ -1654,11 +1662,13 @@ namespace Game
         public void OnHammerMouseUp()
         {
             GameBallBase targetBallBase = null;
+            int hitUid = 0;
             var ray = UI.UICamera.ScreenPointToRay(Input.mousePosition);
             var hit = Physics2D.Raycast(ray.origin, Vector2.zero, Mathf.Infinity);
             if (hit.collider != null && hit.collider.name.Contains("ball_"))
             {
                 targetBallBase = this.FindBall(hit.collider.name);
+                hitUid = targetBallBase.UID;
                 this.ShowHammer(targetBallBase.Position);
                 Sound.Play(Sound.SFX.Hammer, 0);
                 User.SubHammmerNum(1);
@@ -1666,7 +1676,8 @@ namespace Game
             }
             this.HideHammer(targetBallBase != null, () =>
             {
-                if (targetBallBase != null)
+                // A ball merged away and fetched again meanwhile has a new uid and is left alone.
+                if (targetBallBase != null && targetBallBase.UID == hitUid)
                 {
                     this.SaveBallToPool(targetBallBase);
                 }
@@ -1690,9 +1701,14 @@ namespace Game
                 if (ballBase != null)
                 {
                     GSingleton<SoundMan>.Instance.Play(Sound.SFX.Bomb, 0);
+                    var uid = ballBase.UID;
                     this.ShowBomb(i, _window.BombPos, ballBase.Position, () =>
                     {
-                        this.SaveBallToPool(ballBase);
+                        // A ball merged away and fetched again in flight has a new uid and is left alone.
+                        if (ballBase.UID == uid)
+                        {
+                            this.SaveBallToPool(ballBase);
+                        }
                         if (this._skillType == SkillType.Bomb)
                         {
                             this._skillType = SkillType.None;

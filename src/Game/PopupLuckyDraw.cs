@@ -2,6 +2,7 @@ using DG.Tweening;
 using LanvaTec;
 using LanvaTec.Data;
 using System.Collections.Generic;
+using System.Globalization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -210,7 +211,7 @@ namespace Game
         {
             float param = 0;
             // If the value can't be parsed, param stays 0 and a zero reward is shown.
-            float.TryParse(value, out param);
+            float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out param);
             UI.OpenPopupReward(RewardType.Money, param);
         }
     }

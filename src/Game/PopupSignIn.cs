@@ -1,6 +1,7 @@
 using LanvaTec;
 using LanvaTec.Data;
 using System.Collections.Generic;
+using System.Globalization;
 using TMPro;
 using UnityEngine;
 
@@ -125,7 +126,7 @@ namespace Game
                 _popupReward = UI.OpenPopup<PopupRewardProps>(G.Address.PopupRewardProps, true);
                 // float.Parse throws if amount is not a valid number. In that case RefreshButton
                 // below is never reached.
-                _popupReward.InitData(RewardType.Money, float.Parse(data.amount));
+                _popupReward.InitData(RewardType.Money, float.Parse(data.amount, CultureInfo.InvariantCulture));
 
                 RefreshButton();
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 namespace Game {
@@ -171,9 +172,9 @@ namespace Game {
         private void OnTaskRewardCallBack(TaskRewardData rewardData) {
             if (rewardData.Success) {
                 _popupReward = UI.OpenPopup<PopupRewardProps>(G.Address.PopupRewardProps, true);
-                // float.Parse throws on an amount that is not numeric, and it reads the amount
-                // with the current culture.
-                _popupReward.InitData(RewardType.Money, float.Parse(rewardData.amount));
+                // float.Parse throws on an amount that is not numeric; the amount has a dot
+                // decimal, whatever the device culture.
+                _popupReward.InitData(RewardType.Money, float.Parse(rewardData.amount, CultureInfo.InvariantCulture));
                 Vendor.GetTaskConfig(OnTaskConfig);
                 // This redraw runs right after the config request, so it uses the lists stored at
                 // that moment.

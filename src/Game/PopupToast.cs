@@ -19,8 +19,8 @@ namespace Game {
         }
 
         /// <summary>
-        /// Rises 100 units while fading in over 1 s. It fades out from 1.5 s to 2 s and closes when
-        /// that fade ends.
+        /// Rises 100 units while fading in over 1 s. It fades out from 1.5 s (plus delay) for 0.5 s
+        /// and closes when that fade ends.
         /// </summary>
         public void Show(string content, float startY, Action callback = null, float delay = 0) {
             Active = true;
@@ -34,11 +34,11 @@ namespace Game {
             canvasGroup.transform.DOLocalMoveY(endPosy, motionTime);
             canvasGroup.DOFade(1f, motionTime);
 
-            // The fade-out starts 0.5 s after the fade-in ends, so the text stays fully visible
-            // for that half second.
+            // The fade-out starts 0.5 s plus delay after the fade-in ends, so the text stays fully
+            // visible for that time.
             canvasGroup.DOFade(0f, motionTime * 0.5f)
                 // 变白时间 + 延时时间
-                .SetDelay(motionTime + motionTime * 0.5f)
+                .SetDelay(motionTime + motionTime * 0.5f + delay)
                 .OnStepComplete(() => {
                     Close();
                 });

@@ -67,8 +67,8 @@ namespace Game {
 
         private void OnDetails2Event() {
             StringBuilder str = new StringBuilder();
-            // Needs _config from OnWithDrawConfig. It stays null until that callback has run.
-            for (int i = 0; i < _config.tipBarList.Length; i++) {
+            // _config comes from OnWithDrawConfig; until that callback has run the text is empty.
+            for (int i = 0; _config != null && i < _config.tipBarList.Length; i++) {
                 str.Append(_config.tipBarList[i].ToString() + "\n");
             }
             _popupRules = UI.OpenPopup<PopupRules>(G.Address.PopupRules);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using LanvaTec.Data;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,13 +38,13 @@ namespace Game {
 
         /// <summary>
         /// Each record clones a new row; rows are not pooled. Only status 1 adds to the total:
-        /// amounts "0.3"(1), "5"(2), "1"(1) give 1.30元. float.Parse throws on an amount that is not
-        /// numeric.
+        /// amounts "0.3"(1), "5"(2), "1"(1) give 1.30元. Amounts are read with a dot decimal, whatever
+        /// the device culture; float.Parse throws on an amount that is not numeric.
         /// </summary>
         private void OnWithdrawRecord(WithdrawRecodeItem[] items) {
             for (int i = 0; i < items.Length; i++) {
                 CreateItem(items[i]);
-                moneyNume += (items[i].status == 1) ? float.Parse(items[i].amount) : 0;
+                moneyNume += (items[i].status == 1) ? float.Parse(items[i].amount, CultureInfo.InvariantCulture) : 0;
             }
             txtMoney.text = $"<color=yellow>{moneyNume.ToString("F")}元</color>";
         }

@@ -17,7 +17,7 @@ namespace Game
         {
             _layoutGroup = target.content.GetComponent<VerticalLayoutGroup>();
             _curRectTransform = target.GetComponent<RectTransform>();
-            _height = itemHeight * itemNumber + _layoutGroup.spacing * itemNumber
+            _height = itemHeight * itemNumber + _layoutGroup.spacing * Mathf.Max(itemNumber - 1, 0)
                                               + _layoutGroup.padding.top + _layoutGroup.padding.bottom;
             _curRectTransform.sizeDelta = new Vector2(_curRectTransform.sizeDelta.x, Mathf.Clamp(_height, minHeight,maxHeight));
         }

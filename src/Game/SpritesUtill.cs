@@ -32,6 +32,9 @@ namespace Game
                     case SpritesType.TaskAtlas:
                         _spriteAtlas.Add(type, ResMan.LoadSpriteAtlas(G.Address.TaskSpriteAtlas));
                         break;
+                    default:
+                        // No atlas is loaded for the other types, so the sprite stays as it is.
+                        return;
                 }
             }
 
@@ -50,16 +53,14 @@ namespace Game
             DownloadHandlerTexture texD1 = new DownloadHandlerTexture(true);
             wr.downloadHandler = texD1;
             yield return wr.SendWebRequest();
-            var width = 256;
-            var height = 256;
             if (!wr.isNetworkError)
             {
-                Texture2D t = new Texture2D(width, height);
-                t = texD1.texture;
+                Texture2D t = texD1.texture;
                 var rect = new Rect(0, 0, t.width, t.height);
                 Sprite newSprite = Sprite.Create(t, rect, new Vector2(0.5f, 0.5f));
                 target.sprite = newSprite;
             }
+            wr.Dispose();
         }
 
         private static Material grayMaterial;

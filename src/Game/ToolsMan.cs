@@ -33,9 +33,7 @@ namespace Game
 		
 		public int GetRandomNumber(int min, int max)
 		{
-			// Reseeds the shared UnityEngine.Random from the clock. The int overload of Range
-			// excludes max, so (1, 5) yields 1 to 4.
-			UnityEngine.Random.InitState((int)DateTime.Now.Ticks);
+			// The int overload of Range excludes max, so (1, 5) yields 1 to 4.
 			return UnityEngine.Random.Range(min, max);
 		}
 	}

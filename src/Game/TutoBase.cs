@@ -426,19 +426,26 @@ namespace Game
         public GraphicRaycaster raycaster;
         public string Name => gameObject.name;
 
+        // One record per target, so a second FocusOn keeps the first record and its saved sorting.
+        public override bool Equals(object obj) => obj is SortingTarget s && s.gameObject == gameObject;
+        public override int GetHashCode() => gameObject.GetHashCode();
+
         public int defaulSortingOrder = -1;
+        public bool defaultOverrideSorting;
+        public string defaultSortingLayerName;
         public bool fixedCanvas;
 
         public bool fixedRaycaster;
 
         /// <summary>
-        /// Added components are destroyed. A canvas that already existed gets its saved order back.
+        /// Added components are destroyed. A canvas that already existed gets its saved sorting back.
         /// </summary>
         public void Dispose()
         {
             if (fixedRaycaster)
             {
-                GameObject.Destroy(raycaster);
+                // At once: an added canvas can't be removed while the raycaster that needs it stays.
+                GameObject.DestroyImmediate(raycaster);
             }
             if (fixedCanvas)
             {
@@ -447,6 +454,8 @@ namespace Game
             else
             {
                 canvas.sortingOrder = defaulSortingOrder;
+                canvas.overrideSorting = defaultOverrideSorting;
+                canvas.sortingLayerName = defaultSortingLayerName;
             }
             gameObject = null;
         }
@@ -467,6 +476,8 @@ namespace Game
                 sortingTarget.canvas = canComp;
                 // Saved so Dispose can restore it.
                 sortingTarget.defaulSortingOrder = canComp.sortingOrder;
+                sortingTarget.defaultOverrideSorting = canComp.overrideSorting;
+                sortingTarget.defaultSortingLayerName = canComp.sortingLayerName;
             }
             else
             {

@@ -249,7 +249,8 @@ namespace Game
             // is correct before the first money event.
             UserMoneyEvent();
             HideTargetBall();
-            GEvent.Bind(G.InGame.USERMONEYEVENT, UserMoneyEvent);
+            // Released when the window is destroyed.
+            AddEvent(G.InGame.USERMONEYEVENT, UserMoneyEvent);
             // The coroutine is tied to this MonoBehaviour and stops when it is disabled or
             // destroyed.
             StartHeartBeat();

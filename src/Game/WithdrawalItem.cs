@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using LanvaTec;
 using TMPro;
 using UnityEngine;
@@ -146,18 +147,18 @@ namespace Game
             {
                 txtDescribe.text = $"<color=red>余额</color> 满足即可提现";
                 txtSlider.text =$"{User.UserMoney.ToString("F2")}/{_item.balance}";
-                slider.fillAmount = User.UserMoney / float.Parse(_item.balance);
-                txtReward.text = User.UserMoney >= float.Parse(_item.balance) ? "可提现" : "提现";
-                isCanWithdraw = User.UserMoney >= float.Parse(_item.balance);
+                slider.fillAmount = User.UserMoney / float.Parse(_item.balance, CultureInfo.InvariantCulture);
+                txtReward.text = User.UserMoney >= float.Parse(_item.balance, CultureInfo.InvariantCulture) ? "可提现" : "提现";
+                isCanWithdraw = User.UserMoney >= float.Parse(_item.balance, CultureInfo.InvariantCulture);
                 return;
             }
 
             int withdrawSecondLimit = Vendor.WithdrawSecondLimit;
-            if (User.UserMoney < float.Parse(_item.balance))
+            if (User.UserMoney < float.Parse(_item.balance, CultureInfo.InvariantCulture))
             {
                 txtDescribe.text = $"余额满足<color=red>{_item.balance}</color>元";
                 txtSlider.text = $"{User.UserMoney.ToString("F2")}/{_item.balance}";
-                slider.fillAmount = User.UserMoney / float.Parse(_item.balance);
+                slider.fillAmount = User.UserMoney / float.Parse(_item.balance, CultureInfo.InvariantCulture);
                 isCanWithdraw = false;
             }
             else if (playerDayCount < withdrawSecondLimit || _item.daysLogin < _item.totalDdays)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// SDK版本：0.9.1
@@ -58,8 +59,8 @@ namespace LanvaTec
 			// Stays 0 when parsing fails, so an empty string (no wrapper) and unparsable text both
 			// read as 0.
 			float value = 0;
-			// TryParse uses the current culture's number format.
-			float.TryParse(GetUserMoneyString(), out value);
+			// The balance has a dot decimal, whatever the device culture.
+			float.TryParse(GetUserMoneyString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
 			return value;
 		}
 
@@ -687,7 +688,7 @@ namespace LanvaTec
 		private static System.Collections.Generic.Dictionary<string, string> CopyStringDict(System.Collections.Generic.Dictionary<string, object> dataDict) {
 			var d = new System.Collections.Generic.Dictionary<string, string>(dataDict.Count);
 			foreach(var key in dataDict.Keys) {
-				d[key] = dataDict[key].ToString();
+				d[key] = dataDict[key]?.ToString();
 			}
 			return d;
 		}
@@ -773,9 +774,9 @@ namespace LanvaTec
 		/// 时间戳转换时间
 		/// </summary>
 		public static DateTime TimeStampToDate(long milliseconds) {
-			// No time-zone offset is applied here, unlike DateToTimeStamp.
-			DateTime startTime = new DateTime(1970, 1, 1);
-			return startTime.AddMilliseconds(milliseconds); 
+			// Local time, as DateToTimeStamp and the fallback DateTime.Now read it.
+			DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+			return startTime.AddMilliseconds(milliseconds).ToLocalTime(); 
 		}
 		
 		/// <summary>

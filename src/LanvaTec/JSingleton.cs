@@ -15,9 +15,12 @@ namespace LanvaTec
 				// 先判断实例是否存在，不存在再加锁处理
 				if (_instance == null) {
 					lock (lockobj) {
-						// Passing true allows a non-public parameterless constructor, so T can
-						// hide its constructor.
-						_instance = (T)Activator.CreateInstance(typeof(T), true);//true无参构造
+						// Checked again inside the lock, so a second thread waiting here keeps the first's.
+						if (_instance == null) {
+							// Passing true allows a non-public parameterless constructor, so T can
+							// hide its constructor.
+							_instance = (T)Activator.CreateInstance(typeof(T), true);//true无参构造
+						}
 					}
 				}
 				return _instance;

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private static readonly HttpClient Client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
@@ -107,6 +107,14 @@ namespace UnityEngine.Networking
                 Player.Post(() => Finish(op, code, bytes, err, netError));
             });
             return op;
+        }
+
+        /// <summary>
+        /// Releases the download handler with the request, as Unity does.
+        /// </summary>
+        public void Dispose()
+        {
+            downloadHandler = null;
         }
 
         private void Finish(UnityWebRequestAsyncOperation op, long code, byte[] bytes, string err, bool netError)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI Selectable and Button: pointer handlers; Button.onClick fires on click.
+// Stand-in for Unity's UnityEngine.UI Selectable and Button: pointer handlers; Button.onClick fires on click while interactable.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -13,6 +13,13 @@ namespace UnityEngine.UI
         {
             get => _image != null ? _image : GetComponent<Image>();
             set => _image = value;
+        }
+
+        public bool interactable { get; set; } = true;
+
+        public virtual bool IsInteractable()
+        {
+            return interactable;
         }
 
         public virtual void OnPointerDown(PointerEventData eventData)
@@ -38,7 +45,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive())
+            if (IsActive() && IsInteractable())
             {
                 onClick.Invoke();
             }

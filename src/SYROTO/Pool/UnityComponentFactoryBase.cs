@@ -25,7 +25,7 @@ namespace SYROTO.Pool {
         }
 
         public virtual bool Validate(T obj) {
-            return obj.gameObject != null;
+            return obj != null && obj.gameObject != null;
         }
 
         private class PooledUnityObject : MonoBehaviour, IPooledObject {

@@ -6,8 +6,8 @@ using UnityEngine.Networking;
 namespace SYROTO.Runtime.Network {
     public class GNet {
         /// <summary>
-        /// Timeout in seconds that SendRequest and SendRequestAsync apply to every request they
-        /// send.
+        /// Timeout in seconds that SendRequestAsync applies to every request it sends, and
+        /// SendRequest to a request that has none set.
         /// </summary>
         public static int NETWORK_TIMEOUT = 20;
 
@@ -78,12 +78,14 @@ namespace SYROTO.Runtime.Network {
             }
             // A null callback is allowed. The request still runs, but its result is dropped.
             callback?.Invoke(gNetResponse);
+            request.Dispose();
         }
 
         public static void SendRequest(UnityWebRequest request, Action<GNetResponse> callback) {
-            // Replaces any timeout already set on the request, including one set by the Get and
-            // Post overloads.
-            request.timeout = NETWORK_TIMEOUT;
+            // Keeps a timeout already set on the request, such as one from the Get and Post overloads.
+            if (request.timeout <= 0) {
+                request.timeout = NETWORK_TIMEOUT;
+            }
             request.SendWebRequest().completed += delegate (AsyncOperation ao) {
                 // The response is built only from a finished operation, so code, error and body
                 // are final.
@@ -99,6 +101,7 @@ namespace SYROTO.Runtime.Network {
                     }
                     callback?.Invoke(gNetResponse);
                 }
+                request.Dispose();
             };
         }
     }
