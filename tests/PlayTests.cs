@@ -181,7 +181,7 @@ namespace Game.Tests
             Assert.Equal(2, Balls(false).Single().Value);
             Assert.Equal(2048, GameConfig.Instance.balls.GetNext(11).value);
             Assert.Equal(2048, GameConfig.Instance.balls.GetNext(10).value);
-            Field("_bid").SetValue(Game, int.MaxValue - 1);
+            Field("_lastUid").SetValue(Game, int.MaxValue - 1);
             Assert.Equal(new[] { int.MaxValue, 1, 2 }, new[] { Game.GenUid(), Game.GenUid(), Game.GenUid() });
         }
     }

@@ -42,10 +42,10 @@ namespace Game
             GameController.Instance.StartCoroutine(OnCrabMoving());
         }
 
-        public void Hide(bool isShow = false)
+        public void Hide(bool showAgain = false)
         {
             bird.gameObject.SetActive(false);
-            if (isShow) Show();
+            if (showAgain) Show();
         } 
         
         IEnumerator OnCrabMoving()

@@ -42,8 +42,7 @@ namespace Game
                 Vector3 upVec = to - root.transform.position;
                 upVec.z = 0;
                 float upAngle = Vector3.SignedAngle(Vector3.up, upVec, Vector3.forward);
-                Quaternion targetRootQua = Quaternion.Euler(0, 0, upAngle);
-                root.transform.rotation = targetRootQua;
+                root.transform.rotation = Quaternion.Euler(0, 0, upAngle);
             }).OnComplete(() =>
             {
                 // The caller's callback runs before the explosion plays; Active only turns false

@@ -25,9 +25,7 @@ namespace Game
             _scoreItems = new List<ScoreItem>();
             for (int i = 0; i < scoreItemNum; i++)
             {
-                RectTransform rect = GameObject.Instantiate<RectTransform>(scoreItem, Transform);
-                var item = UI.AddSubUI<ScoreItem>(rect);
-                _scoreItems.Add(item);
+                _scoreItems.Add(UI.AddSubUI<ScoreItem>(GameObject.Instantiate<RectTransform>(scoreItem, Transform)));
             }
         }
 
@@ -38,8 +36,7 @@ namespace Game
             ScoreItem scoreItem = _scoreItems.Find(p => !p.Active);
             if (scoreItem == null)
             {
-                RectTransform rect = GameObject.Instantiate<RectTransform>(this.scoreItem, Transform);
-                scoreItem = UI.AddSubUI<ScoreItem>(rect);
+                scoreItem = UI.AddSubUI<ScoreItem>(GameObject.Instantiate<RectTransform>(this.scoreItem, Transform));
                 _scoreItems.Add(scoreItem);
             }
             scoreItem.PlayAnimation(score,pos);

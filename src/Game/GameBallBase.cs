@@ -110,8 +110,7 @@ namespace Game
             mask.rectTransform.sizeDelta = Vector2.one * (diameter * 0.9f);
             _rigidbody2D.mass = 1;
             number.SetNativeSize();
-            var size = number.rectTransform.sizeDelta;
-            number.rectTransform.sizeDelta = size * 1.6f;
+            number.rectTransform.sizeDelta = number.rectTransform.sizeDelta * 1.6f;
             number.transform.localPosition = Vector2.zero;
             _updateNumber = false;
             // Offset factors are scaled by radius and screen size, so the number drifts slightly
@@ -317,24 +316,24 @@ namespace Game
         public float Upgrade(BallConfig config, int uid, ContactPoint2D contact = new ContactPoint2D())
         {
             SetTop();
-            var time1 = 0.1f;
-            var time2 = 0.1f;
-            var time3 = 0.2f;
-            // The old image shrinks to zero over time2. At time2 the ball is re-initialised at the
+            var bubbleDelay = 0.1f;
+            var shrinkTime = 0.1f;
+            var growTime = 0.2f;
+            // The old image shrinks to zero over shrinkTime. At shrinkTime the ball is re-initialised at the
             // new level with a smooth collider change and scaled back up.
-            image.transform.DOScale(0, time2);
-            Delay(time1, () => { Controller.ShowTXBubble(Transform.localPosition); });
-            Delay(time2, () =>
+            image.transform.DOScale(0, shrinkTime);
+            Delay(bubbleDelay, () => { Controller.ShowTXBubble(Transform.localPosition); });
+            Delay(shrinkTime, () =>
             {
                 InitWithData(config, uid, true);
                 NumberRolling(contact);
-                image.transform.DOScale(1.2f, time3).OnComplete(() => { image.transform.DOScale(1, time3); });
+                image.transform.DOScale(1.2f, growTime).OnComplete(() => { image.transform.DOScale(1, growTime); });
                 image.transform.DOLocalJump(image.transform.localPosition, 60, 1, 0.2f).SetDelay(0.1f)
                     .OnComplete(() => { image.transform.localPosition = Vector3.zero; });
             });
             // The returned time (0.3s) covers the shrink and the first bounce-up stage. It does
             // not include the scale back to 1 or the jump.
-            return time2 + time3;
+            return shrinkTime + growTime;
         }
 
         private void NumberRolling(ContactPoint2D contact)

@@ -99,7 +99,7 @@ namespace Game
  
         private WindowGameMain _window;
  
-        private int _bid;
+        private int _lastUid;
         private int _curLevelId;
         private int _ballValueMax;
         private GameObject _ballPrefab;
@@ -186,7 +186,7 @@ namespace Game
         /// </summary>
         private void Awake()
         {
-            _bid = 0;
+            _lastUid = 0;
             _instance = this;
             _balls = new List<GameBallBase>(50);
             _poolBalls = new Stack<GameBallBase>(50);
@@ -318,15 +318,15 @@ namespace Game
         /// </summary>
         public int GenUid()
         {
-            if (_bid < int.MaxValue)
+            if (_lastUid < int.MaxValue)
             {
-                _bid++;
+                _lastUid++;
             }
             else
             {
-                _bid = 1;
+                _lastUid = 1;
             }
-            return _bid;
+            return _lastUid;
         }
  
         public BallConfig GetBallConfig(int id)
@@ -344,8 +344,7 @@ namespace Game
             var config = GetBallConfig(id);
             if (config != null && this._ballPrefab != null)
             {
-                GameObject ballObj = UnityEngine.Object.Instantiate(this._ballPrefab, _window.BallNode);
-                GameBallBase ball = UIMan.Instance.UI.AddSubUI<GameBallBase>(ballObj);
+                GameBallBase ball = UIMan.Instance.UI.AddSubUI<GameBallBase>(UnityEngine.Object.Instantiate(this._ballPrefab, _window.BallNode));
                 ball.Controller = this;
 
                 ball.LocalPosition = this._startPos;
@@ -709,19 +708,17 @@ namespace Game
  
         public Sprite GetBallSprite(int value)
         {
-            var name = string.Format("ball_n{0}a",value);
-            return GetSprite(name);
+            return GetSprite(string.Format("ball_n{0}a",value));
         }
 
         public Sprite GetNumberSprite(int value)
         {
-            var name = string.Format("txt_{0}", value);
-            return GetSprite(name);
+            return GetSprite(string.Format("txt_{0}", value));
         }
 
-        private void AddScore(int sc)
+        private void AddScore(int points)
         {
-            this.Score = this.Score + sc;
+            this.Score = this.Score + points;
         }
 
         public void StartLevel(int levelId = 1)
@@ -769,13 +766,13 @@ namespace Game
             //分数信息
             this.Score = User.UserData.score;
             UI.OnHideLoadNode();
-            var timeScale = 0.5f;
+            var startDelay = 0.5f;
             //过关 保留数据过关
             if (continueLevel)
             {
-                timeScale = 1f;
+                startDelay = 1f;
             }
-            UI.Delay(timeScale, () =>
+            UI.Delay(startDelay, () =>
             {
                 // A level already won on its kept board stays won.
                 if (this._state == GameState.Enter)
@@ -900,18 +897,18 @@ namespace Game
         {
             this._levelConfig = this._gameConfig.levels.Get(1);
             //先找最后一个球
-            var maxValue = -999f;
-            GameBallBase maxValueBall = this._balls[0];
+            var maxTop = -999f;
+            GameBallBase topBall = this._balls[0];
             for (int i = 0; i < this._balls.Count; i++)
             {
                 // The waiting ball is not on the stack, wherever it stands in the list.
-                if (this._balls[i] != this._curBall && maxValue < this._balls[i].Top)
+                if (this._balls[i] != this._curBall && maxTop < this._balls[i].Top)
                 {
-                    maxValue = this._balls[i].Top;
-                    maxValueBall = this._balls[i];
+                    maxTop = this._balls[i].Top;
+                    topBall = this._balls[i];
                 }
             }
-            GSingleton<CircleMaskController>.Instance.PlayAnimation(_window.CircleMask, maxValueBall.BallImage, maxValueBall.Radius);
+            GSingleton<CircleMaskController>.Instance.PlayAnimation(_window.CircleMask, topBall.BallImage, topBall.Radius);
             yield return new WaitForSeconds(1.5f);
             var interval = 0.2f;
             // Sorts by y descending so the bursts run from the top down.
@@ -979,8 +976,7 @@ namespace Game
         /// </summary>
         private void OnRefreshSights()
         {
-            RaycastHit2D hit2D = Physics2D.Raycast(_pointNode.PointerCenter.position, -_pointNode.PointerCenter.up, 500);
-            this._pointNode.SetPointerHeight(hit2D.point);
+            this._pointNode.SetPointerHeight(Physics2D.Raycast(_pointNode.PointerCenter.position, -_pointNode.PointerCenter.up, 500).point);
         }
 
 
@@ -1307,8 +1303,7 @@ namespace Game
         {
             if (this._fxHammer == null)
             {
-                var obj = ResMan.Clone(G.Address.FxHammer, this._window.FxNode);
-                this._fxHammer = UI.AddSubUI<FxHammer>(obj);
+                this._fxHammer = UI.AddSubUI<FxHammer>(ResMan.Clone(G.Address.FxHammer, this._window.FxNode));
             }
  
             this._fxHammer.Active = (true);
@@ -1336,8 +1331,7 @@ namespace Game
         {
             if (this._bombPool[index] == null)
             {
-                var obj = ResMan.Clone(G.Address.FxBomb, _window.FxNode);
-                this._bombPool[index] = UI.AddSubUI<FxBomb>(obj);
+                this._bombPool[index] = UI.AddSubUI<FxBomb>(ResMan.Clone(G.Address.FxBomb, _window.FxNode));
             }
             this._bombPool[index].JumpTo(from, to, onComplete);
         }
@@ -1351,8 +1345,7 @@ namespace Game
         {
             if (this._fxBubble == null)
             {
-                var obj = ResMan.Clone(G.Address.FxBubble, this._window.FxNode);
-                this._fxBubble  = UI.AddSubUI<FxBubble>(obj);
+                this._fxBubble  = UI.AddSubUI<FxBubble>(ResMan.Clone(G.Address.FxBubble, this._window.FxNode));
             }
             _fxBubble.Position = pos;
             _fxBubble.PlayAnimation();
@@ -1391,8 +1384,7 @@ namespace Game
                 if ((!merge) && host.DropProtected || subBall.DropProtected)
                 {
                     OnHitHaptic();
-                    var harPos = collision.contacts[0].point;
-                    ShowFXHitSparks(harPos);
+                    ShowFXHitSparks(collision.contacts[0].point);
                 }
 
                 // These flags are cleared only after the checks above have read them, so the check
@@ -1424,8 +1416,7 @@ namespace Game
         /// </summary>
         private void AddMergeOrder(GameBallBase main, GameBallBase sub, Collision2D collision)
         {
-            var evt = new BallMergeEvent(main, sub, collision);
-            this._mergeList.Push(evt);
+            this._mergeList.Push(new BallMergeEvent(main, sub, collision));
             if (_isOnMerging == false)
             {
                 StartCoroutine("OnMergeNextBalls");
@@ -1496,8 +1487,8 @@ namespace Game
 
             // GetNext is null for the highest configured ball, and in that case no merge, score or
             // win check happens.
-            var hostConfig = _gameConfig.balls.GetNext(host.Config.id);
-            if (hostConfig != null)
+            var nextConfig = _gameConfig.balls.GetNext(host.Config.id);
+            if (nextConfig != null)
             {
                 ContactPoint2D cp = new ContactPoint2D();
                 // When there are several contacts, the one whose collider belongs to the host is
@@ -1521,7 +1512,7 @@ namespace Game
                 // been upgraded yet.
                 this.AddScore(host.Config.score);
                 this._window.ShowScore(host.Config.score, host.Position);
-                var waitTime = host.Upgrade(hostConfig, GenUid(), cp);
+                var waitTime = host.Upgrade(nextConfig, GenUid(), cp);
                 ShowMergeLight(host);
                 if (host.Value > _ballValueMax)
                 {
@@ -1650,8 +1641,7 @@ namespace Game
             Sound.Play(Sound.SFX.HammerBg, 0);
             UI.OpenPopup<PopupPrompt>(G.Address.PopupPrompt, true);
             this._window.HideMenu();
-            var maxBallBase = this.GetMaxBallBase();
-            this.ShowHammer(maxBallBase.Position);
+            this.ShowHammer(this.GetMaxBallBase().Position);
             this._skillType = SkillType.Hammer;
         }
  
@@ -1694,10 +1684,10 @@ namespace Game
         public void OnUseBombSkill()
         {
             this._skillType = SkillType.Bomb;
-            var maxBalls = this.GetRandomBalls(3);
-            for (int i = 0; i < maxBalls.Length; i++)
+            var randomBalls = this.GetRandomBalls(3);
+            for (int i = 0; i < randomBalls.Length; i++)
             {
-                var ballBase = maxBalls[i];
+                var ballBase = randomBalls[i];
                 if (ballBase != null)
                 {
                     GSingleton<SoundMan>.Instance.Play(Sound.SFX.Bomb, 0);

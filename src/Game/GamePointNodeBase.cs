@@ -97,14 +97,14 @@ namespace Game
                 var dotItem = GameObject.Instantiate(dot, dots);
                 dotItem.name = "dot_" + (i * _dotInterval + _dotHeight);
                 DotNode node = new DotNode(dotItem.transform, -(i * _dotInterval + _dotHeight));
-                SetPointerBallHeight += node.IsHeight;
+                SetPointerBallHeight += node.ShowIfAbove;
             }
         }
 
-        public void SetPointerHeight(Vector3 vect)
+        public void SetPointerHeight(Vector3 point)
         {
             // This throws if SetAnchorDrop has not run yet, because the delegate is still null.
-            SetPointerBallHeight(vect.y);
+            SetPointerBallHeight(point.y);
         }
 
         private class DotNode
@@ -133,7 +133,7 @@ namespace Game
                 }
             }
 
-            public void IsHeight(float height)
+            public void ShowIfAbove(float height)
             {
                 // A dot stays visible only while it lies above the given world height, which hides
                 // the dots below the pointer ball.
