@@ -6,32 +6,32 @@ using System;
 public class UIButton : Button, IPointerDownHandler,IPointerExitHandler,IPointerUpHandler
 {
     public bool isZoom = true;
-    protected float distant = 0.2f;
-    protected float clickDistant = 1f;
+    protected float scaleDuration = 0.2f;
+    protected float clickCooldown = 1f;
 
-    private bool isClick = true;
-    private Vector3 targetVect;
-    private Vector3 lastVect;
-    private Action _delegate;
+    private bool canClick = true;
+    private Vector3 pressedScale;
+    private Vector3 normalScale;
+    private Action _clickAction;
     private float clickTime;
 
     protected override void Awake()
     {
         base.Awake();
-        lastVect = transform.localScale;
+        normalScale = transform.localScale;
         // Pressed scale is the resting scale minus 0.1 on each axis, e.g. (1,1,1) becomes
         // (0.9,0.9,0.9). Both are captured once here.
-        targetVect = transform.localScale - Vector3.one*0.1f;
+        pressedScale = transform.localScale - Vector3.one*0.1f;
     }
     protected void Update()
     {
-            if(!isClick)
+            if(!canClick)
             {
-                // The check runs before the increment, so taps stay ignored for about clickDistant
+                // The check runs before the increment, so taps stay ignored for about clickCooldown
                 // seconds (1 by default) after a click.
-                if(clickTime >= clickDistant)
+                if(clickTime >= clickCooldown)
                 {
-                    isClick = true;
+                    canClick = true;
                     clickTime = 0f;   
                 }
                 clickTime+=Time.deltaTime;
@@ -42,7 +42,7 @@ public class UIButton : Button, IPointerDownHandler,IPointerExitHandler,IPointer
         base.OnPointerDown(eventData);
         if(isZoom)
         {
-            transform.DOScale(targetVect, distant);
+            transform.DOScale(pressedScale, scaleDuration);
         }
     }
     public override void OnPointerExit(PointerEventData eventData)
@@ -50,7 +50,7 @@ public class UIButton : Button, IPointerDownHandler,IPointerExitHandler,IPointer
         base.OnPointerExit(eventData);
         if(isZoom)
         {
-            transform.DOScale(lastVect, distant);
+            transform.DOScale(normalScale, scaleDuration);
         }
     }
     public override void OnPointerUp(PointerEventData eventData)
@@ -58,7 +58,7 @@ public class UIButton : Button, IPointerDownHandler,IPointerExitHandler,IPointer
         base.OnPointerUp(eventData);
         if(isZoom)
         {
-            transform.DOScale(lastVect, distant);
+            transform.DOScale(normalScale, scaleDuration);
         }
     }
     public override void OnPointerClick(PointerEventData eventData)
@@ -66,7 +66,7 @@ public class UIButton : Button, IPointerDownHandler,IPointerExitHandler,IPointer
         base.OnPointerClick(eventData);
         // The callback fires with the Button's own onClick: a release on the button while it is
         // interactable.
-        if(isClick && IsActive() && IsInteractable())
+        if(canClick && IsActive() && IsInteractable())
         {
             OnClickEvent();
         }
@@ -74,11 +74,11 @@ public class UIButton : Button, IPointerDownHandler,IPointerExitHandler,IPointer
     public void AddListener(Action value)
     {
         // This replaces any earlier callback rather than adding to it.
-        _delegate = value;
+        _clickAction = value;
     }
     private void OnClickEvent()
     {
-        _delegate?.Invoke();
-        isClick = false;
+        _clickAction?.Invoke();
+        canClick = false;
     }
 }

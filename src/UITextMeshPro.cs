@@ -11,32 +11,32 @@ public class UITextMeshPro : TextMeshProUGUI
     private float _targetNumber;
     private float _currentNumber;
 
-    public void RollNum(long currNum,long targetNum,float distant)
+    public void RollNum(long currNum,long targetNum,float duration)
     {
         _currentNum = currNum;
         _targetNum = targetNum;
         this.text = _currentNum.ToString();
-        DOTween.To(()=> _currentNum, x=> _currentNum = x, _targetNum, distant).OnUpdate(()=>{
+        DOTween.To(()=> _currentNum, x=> _currentNum = x, _targetNum, duration).OnUpdate(()=>{
             this.text = _currentNum.ToString();
         }).OnComplete(()=>{
             this.text = _targetNum.ToString();
         });
     }
-    public void RollNum(long currNum,long targetNum,float distant,string content)
+    public void RollNum(long currNum,long targetNum,float duration,string format)
     {
         _currentNum = currNum;
         _targetNum = targetNum;
-        // The first frame shows the bare number; content formatting starts with the first update.
+        // The first frame shows the bare number; formatting starts with the first update.
         this.text = _currentNum.ToString();
-        DOTween.To(()=> _currentNum, x=> _currentNum = x, _targetNum, distant).OnUpdate(()=>{
-            this.text = string.Format(content,_currentNum);
+        DOTween.To(()=> _currentNum, x=> _currentNum = x, _targetNum, duration).OnUpdate(()=>{
+            this.text = string.Format(format,_currentNum);
         }).OnComplete(()=>{
             // At completion _currentNum has reached the target, so this shows the final value.
-            this.text = string.Format(content,_currentNum);
+            this.text = string.Format(format,_currentNum);
         });
     }
 
-    public void RollNum(float currNum, float targetNum, float distant)
+    public void RollNum(float currNum, float targetNum, float duration)
     {
         this._currentNumber = currNum;
         this._targetNumber = targetNum;
@@ -44,23 +44,23 @@ public class UITextMeshPro : TextMeshProUGUI
         // ends as "1.5".
         this.text = this._currentNumber.ToString();
 
-        DOTween.To(() => this._currentNumber, (x) => this._currentNumber = x, this._targetNumber, distant).OnUpdate(delegate () {
+        DOTween.To(() => this._currentNumber, (x) => this._currentNumber = x, this._targetNumber, duration).OnUpdate(delegate () {
             this.text = this._currentNumber.ToString("F2");
         }).OnComplete(delegate () {
             this.text = this._targetNumber.ToString();
         });
     }
 
-    public void RollNum(float currNum, float targetNum, float distant,string content)
+    public void RollNum(float currNum, float targetNum, float duration,string format)
     {
         this._currentNumber = currNum;
         this._targetNumber = targetNum;
         this.text = this._currentNumber.ToString();
 
-        DOTween.To(() => this._currentNumber, (x) => this._currentNumber = x, this._targetNumber, distant).OnUpdate(delegate () {
-            this.text = string.Format(content,this._currentNumber.ToString("F2"));
+        DOTween.To(() => this._currentNumber, (x) => this._currentNumber = x, this._targetNumber, duration).OnUpdate(delegate () {
+            this.text = string.Format(format,this._currentNumber.ToString("F2"));
         }).OnComplete(delegate () {
-            this.text = string.Format(content,this._currentNumber.ToString("F2"));
+            this.text = string.Format(format,this._currentNumber.ToString("F2"));
         });
     }
 
@@ -69,7 +69,7 @@ public class UITextMeshPro : TextMeshProUGUI
     /// Type 3 reads time as milliseconds, so 75000 gives "00:01:15". Other types leave the text
     /// unchanged.
     /// </summary>
-    public void ToString(long time, int type = 2)
+    public void SetTimeText(long time, int type = 2)
     {
         if(type==1)
         {

@@ -293,7 +293,7 @@ namespace Game.Tests
             Assert.Matches(@"^\d\.\d\d元$", num.text);
             Player.Run(0.35f);
             Assert.Equal("3.00元", num.text);
-            num.ToString(75);
+            num.SetTimeText(75);
             Assert.Equal("01:15", num.text);
 
             var btnGo = node("fw_btn");

@@ -10,9 +10,9 @@ namespace Game
 
         public System.Action<float> OnGetMoney;
 
-        float _amount;
-        float _clickReward;
-        float _clickAmount;
+        float _progress;
+        float _clickRewardCount;
+        float _progressPerClick;
         protected override void OnCreateOver()
         {
             base.OnCreateOver();
@@ -25,27 +25,27 @@ namespace Game
             base.Init();
             itemGetMoney.onClick.AddListener(OnClickGetMoney);
             slider.fillAmount = 0;
-            _clickReward = Vendor.ClickRewardCount;
+            _clickRewardCount = Vendor.ClickRewardCount;
             // Step is 1/ClickRewardCount; with 20 clicks each adds 0.05, filling the bar in 20
             // taps.
-            _clickAmount = (100 / _clickReward) / 100;
+            _progressPerClick = (100 / _clickRewardCount) / 100;
         }
 
         private void OnClickGetMoney()
         {
             // Taps are ignored while the full bar waits for its one-second reset.
-            if (_amount >= 1)
+            if (_progress >= 1)
                 return;
-            _amount += _clickAmount;
+            _progress += _progressPerClick;
             // The handler receives the fill as a percentage, 0 to 100.
-            OnGetMoney?.Invoke(_amount * 100);
-            slider.fillAmount = _amount;
-            if (_amount >= 1)
+            OnGetMoney?.Invoke(_progress * 100);
+            slider.fillAmount = _progress;
+            if (_progress >= 1)
             {
                 Delay(1, () =>
                 {
-                    _amount = 0;
-                    slider.fillAmount = _amount;
+                    _progress = 0;
+                    slider.fillAmount = _progress;
                 });
             }
         }

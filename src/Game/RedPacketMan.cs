@@ -30,9 +30,9 @@ namespace Game
         //连击和超级是否翻倍领取
         public bool _isComboReceive = false;
         /// <summary>
-        /// A FIFO queue despite the name, so packets show in arrival order.
+        /// Packets show in arrival order.
         /// </summary>
-        private Queue<RedpacketData> _stack = new Queue<RedpacketData>();
+        private Queue<RedpacketData> _packetQueue = new Queue<RedpacketData>();
 
         private Coroutine _coroutine = null;
         private int comboNum = 0;//融合次数
@@ -68,31 +68,31 @@ namespace Game
         void InitBusi()
         {
             //获取配置发奖回调  签到红包Type ,浮标红包type(浮标红包和签到红包都用这个Type),皇冠红包 type
-            _vendor.SetGetRedpacketConfigHandle(GetRedpacketConfig);
+            _vendor.SetGetRedpacketConfigHandle(OnRedpacketConfig);
             //红包奖励发放回调
-            _vendor.SetGetRedPacketRewardHandle(GetRedPacketReward);
+            _vendor.SetGetRedPacketRewardHandle(OnRedPacketReward);
         } 
         
         //获取配置回调
-        void GetRedpacketConfig(RedPacketConfig config)
+        void OnRedpacketConfig(RedPacketConfig config)
         {
             RedpacketData data = new RedpacketData();
             data.Config = config;
             // Combine, Lucky, Target and New are queued for a popup. Float, CD, Crab and Click are
-            // claimed at once, and their result arrives in GetRedPacketReward.
+            // claimed at once, and their result arrives in OnRedPacketReward.
             RedPacketType type = _vendor.GetSourceType(config.realSource);
             switch (type)
             {
                 case RedPacketType.Combine://连击红包  发放后出弹窗
                 {
                     data._PacketType = RedPacketType.Combine;
-                    _stack.Enqueue(data);
+                    _packetQueue.Enqueue(data);
                     break;
                 }
                 case RedPacketType.Lucky://1号球	大红包	皇冠红包（新增）	
                 {
                     data._PacketType = RedPacketType.Lucky;
-                    _stack.Enqueue(data);
+                    _packetQueue.Enqueue(data);
                     break;
                 }
                 case RedPacketType.Target://目标红包(NEW) 发放后出弹窗
@@ -102,7 +102,7 @@ namespace Game
                     if (Vendor.TotalRedpacketCount >= 2)//返回的红包数量>=2时才发目标红包
                     {
                         data._PacketType = RedPacketType.Target;
-                        _stack.Enqueue(data);
+                        _packetQueue.Enqueue(data);
                     }
                     break;
                 }
@@ -124,7 +124,7 @@ namespace Game
                 case RedPacketType.New:
                 {
                     data._PacketType = RedPacketType.New;
-                    _stack.Enqueue(data);
+                    _packetQueue.Enqueue(data);
                     break;
                 }
                 case RedPacketType.Click:
@@ -143,7 +143,7 @@ namespace Game
         }
         
         //发放红包回调
-        void GetRedPacketReward(RedPacketRewardData data)
+        void OnRedPacketReward(RedPacketRewardData data)
         {
             // Most branches invoke their callback on success and on failure alike, so the waiting
             // caller can carry on either way. Crab invokes it only on success, and Click has none.
@@ -435,7 +435,7 @@ namespace Game
             // popup can be shown. StartCoroutine runs to the first yield, so yield before the loop
             // can clear _coroutine; else the caller's assignment would keep it set for good.
             yield return null;
-            while (_stack.Count > 0)
+            while (_packetQueue.Count > 0)
             {
                 OpenUI();
                 yield return new WaitForSeconds(0.3f);    
@@ -465,7 +465,7 @@ namespace Game
                 return;
             }
             
-            RedpacketData data = _stack.Dequeue();
+            RedpacketData data = _packetQueue.Dequeue();
             switch (data._PacketType)
             {
                 //连击

@@ -13,14 +13,14 @@ namespace Game
                 return;
             }
 
-            var state = target.AnimationState.SetAnimation(trackIndex, animName, isLoop);
+            var trackEntry = target.AnimationState.SetAnimation(trackIndex, animName, isLoop);
             Spine.AnimationState.TrackEntryDelegate handler = null;
             handler = e =>
             {
                 callback?.Invoke();
                 e.Complete -= handler;
             };
-            state.Complete += handler;
+            trackEntry.Complete += handler;
         }
 
         public static void StopAnim(this SkeletonGraphic target, int trackIndex = 0, float mixDuration = 0)

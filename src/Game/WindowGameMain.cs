@@ -291,11 +291,11 @@ namespace Game
             UI.OpenPopupLuckyDraw();
         }
         
-        private void OnClickGetMoney(float amount)
+        private void OnClickGetMoney(float percent)
         {
-            // A red packet config is requested only for amounts of 100 or more; smaller amounts
-            // are ignored.
-            if (amount >= 100f)
+            // A red packet config is requested only at 100 percent or more; less is
+            // ignored.
+            if (percent >= 100f)
             {
                 Vendor.GetRedPacketConfig(RedPacketType.Click);
             }
@@ -316,8 +316,8 @@ namespace Game
         {
             // The combo count is clamped into the enum ranges, 2 to 6 for bingo and 2 to 8 for the
             // number, so a combo of 12 shows as 6 and 8.
-            _comboBingo.PlayAnimation((BingoType)Mathf.Clamp(number, 2, 6));
-            _comboNumber.PlayAnimation((ComboNumberType)Mathf.Clamp(number, 2, 8));
+            _comboBingo.PlayAnimation((BingoType)Mathf.Clamp(number, (int)BingoType.Bingo, (int)BingoType.SupperBingo));
+            _comboNumber.PlayAnimation((ComboNumberType)Mathf.Clamp(number, (int)ComboNumberType.Two, (int)ComboNumberType.Eight));
         }
 
         public void SetScoreNumber(int lastNumber, int number)
@@ -346,15 +346,15 @@ namespace Game
 
             // This is the slide distance. The ground goes to -(half screen height + 1200), which
             // is enough to push it fully off screen.
-            float h = 1200;
-            top.DOAnchorPosY(h, time);
-            bottom.DOAnchorPosY(-h, time);
+            float slideDistance = 1200;
+            top.DOAnchorPosY(slideDistance, time);
+            bottom.DOAnchorPosY(-slideDistance, time);
             HideMenu();
             
             // The ground position is saved before the tween, so it can slide back to this y after
             // onMoveOut.
             Vector2 pos = _gameLevel.GroundNode.anchoredPosition;
-            _gameLevel.GroundNode.DOAnchorPosY(-0.5f * UI.FitScreenSize.y - h , time);
+            _gameLevel.GroundNode.DOAnchorPosY(-0.5f * UI.FitScreenSize.y - slideDistance , time);
 
             // Winning holds the view 1 second for the sky animation; losing holds it 0.4 seconds.
             float interval = winning ? 1 : 0.4f;
@@ -442,21 +442,21 @@ namespace Game
             float t = 1.0f;
             // Menu offsets: side panels move ±300 in x and skill buttons move to ±114 in y;
             // ShowMenu must use the matching resting values.
-            float hide = 114;
+            float skillOffsetY = 114;
             left.DOAnchorPosX(-300, t);
             right.DOAnchorPosX(300, t);
-            bomb.DOAnchorPosY(-hide, t);
-            hammer.DOAnchorPosY(-hide, t);
+            bomb.DOAnchorPosY(-skillOffsetY, t);
+            hammer.DOAnchorPosY(-skillOffsetY, t);
         }
         
         public void ShowMenu()
         {
             float t = 1.0f;
-            float show = 114;
+            float skillOffsetY = 114;
             left.DOAnchorPosX(0, t);
             right.DOAnchorPosX(0, t);
-            bomb.DOAnchorPosY(show, t);
-            hammer.DOAnchorPosY(show, t);
+            bomb.DOAnchorPosY(skillOffsetY, t);
+            hammer.DOAnchorPosY(skillOffsetY, t);
         }
         
         //红包飞行动画
@@ -488,8 +488,7 @@ namespace Game
             _hasNewTask = false;    
             _hasLuckyDraw = false;
 
-            float heartBeat = 1f;
-            StartCoroutine(UpdateHeartBeat(heartBeat));
+            StartCoroutine(UpdateHeartBeat(1f));
             ShowTargetPrompt();
         }
         

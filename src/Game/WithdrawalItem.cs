@@ -33,7 +33,7 @@ namespace Game
 
         private int playerLevel;
         private int playerDaysLogin;
-        private int playerDayCount;
+        private int playerDailyRedPacketCount;
         private bool isCanWithdraw;
         private bool isCheating;
 
@@ -58,7 +58,7 @@ namespace Game
         {
             btnReward.onClick.RemoveAllListeners();
             playerDaysLogin = playerData.Length > 0 ? playerData[0] : 0;
-            playerDayCount = playerData.Length > 1 ? playerData[1] : 0;
+            playerDailyRedPacketCount = playerData.Length > 1 ? playerData[1] : 0;
             playerLevel = playerData.Length > 2 ? playerData[2] : 0;
             isCanWithdraw = false;
             isCheating = false;
@@ -112,11 +112,11 @@ namespace Game
         /// </summary>
         private IEnumerator PlayTime()
         {
-            txtTime.ToString(_item.expireTime - Vendor.ServerTimeStamp, 3);
+            txtTime.SetTimeText(_item.expireTime - Vendor.ServerTimeStamp, 3);
             while (_item.expireTime - Vendor.ServerTimeStamp >= 0)
             {
                 yield return new WaitForSeconds(0.1f);
-                txtTime.ToString(_item.expireTime - Vendor.ServerTimeStamp, 3);
+                txtTime.SetTimeText(_item.expireTime - Vendor.ServerTimeStamp, 3);
             }
 
             if (_item.expireTime - Vendor.ServerTimeStamp <= 0)
@@ -161,7 +161,7 @@ namespace Game
                 slider.fillAmount = User.UserMoney / float.Parse(_item.balance, CultureInfo.InvariantCulture);
                 isCanWithdraw = false;
             }
-            else if (playerDayCount < withdrawSecondLimit || _item.daysLogin < _item.totalDdays)
+            else if (playerDailyRedPacketCount < withdrawSecondLimit || _item.daysLogin < _item.totalDdays)
             {
                 if (_item.balance != G.InGame.WithdrawalBalance)
                 {
@@ -169,8 +169,8 @@ namespace Game
                         $"用户累计登录<color=red>{_item.totalDdays}</color>天<font=\"mht_default\" material=mht_default_outline_white><color=#52B174><b>({_item.daysLogin}/{_item.totalDdays})</b></color></font>\r\n" +
                         "每天满足领取"+withdrawSecondLimit +"个红包";
                     txtSlider.text =
-                        $"{Mathf.Clamp(playerDayCount, 0, withdrawSecondLimit)}/{withdrawSecondLimit}";
-                    slider.fillAmount = playerDayCount * 1f / withdrawSecondLimit;
+                        $"{Mathf.Clamp(playerDailyRedPacketCount, 0, withdrawSecondLimit)}/{withdrawSecondLimit}";
+                    slider.fillAmount = playerDailyRedPacketCount * 1f / withdrawSecondLimit;
                     isCanWithdraw = false;
                 }
                 else if (playerLevel >= _item.totalLevel)
