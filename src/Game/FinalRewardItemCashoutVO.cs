@@ -11,6 +11,6 @@ namespace Game {
         /// Not clamped: 3 of 4 gives 0.75 and 6 of 4 gives 1.5. A totalNumber of 0 gives Infinity
         /// or NaN.
         /// </summary>
-        public float Progress => (float)currentNumber / (float)totalNumber;
+        public float Progress => (float)currentNumber / totalNumber;
     }
 }

@@ -37,8 +37,7 @@ namespace Game
             // The stamp is converted and compared with the server time, so a stamp already in the past
             // gives a negative count and the item times out at once.
             DateTime time = GalroZa.TimeStampToDate(stamp);
-            int num = (int)(time - GalroZa.GetServerTime()).TotalSeconds;
-            StartCountDown(num);
+            StartCountDown((int)(time - GalroZa.GetServerTime()).TotalSeconds);
         }
 
         private void OnClickLottery()

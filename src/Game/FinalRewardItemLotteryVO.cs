@@ -12,7 +12,7 @@ namespace Game {
         /// <summary>
         /// Capped at 1 above, so 6 of 4 gives 1. There is no lower clamp.
         /// </summary>
-        public float Progress => Mathf.Min((float)currentNumber / (float)totalNumber, 1f);
+        public float Progress => Mathf.Min((float)currentNumber / totalNumber, 1f);
 
     }
 }

@@ -48,9 +48,9 @@ namespace Game
         /// rewardType 1 is cash; any other value shows the cashout layout. A null result shows
         /// neither branch.
         /// </summary>
-        public void InitData(LuckydrawResult parameter)
+        public void InitData(LuckydrawResult result)
         {
-            _result = parameter;
+            _result = result;
 
             if (_result != null)
             {

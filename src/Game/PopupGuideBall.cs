@@ -28,7 +28,7 @@ namespace Game
 
         #endregion
 
-        #region UnITy Methods
+        #region Unity Methods
 
         protected override void OnCreateOver()
         {

@@ -166,16 +166,16 @@ namespace Game
 
             // The reward type is 1-based and is turned into a 0-based slot index, clamped to 0..5.
             // For example, type 3 gives index 2, which rotates the wheel to 120 degrees.
-            var resultType = data.rewardType - 1;
-            if (resultType < 0)
+            var slotIndex = data.rewardType - 1;
+            if (slotIndex < 0)
             {
-                resultType = 0;
-            } else if (resultType > 5)
+                slotIndex = 0;
+            } else if (slotIndex > 5)
             {
-                resultType = 5;
+                slotIndex = 5;
             }
 
-            float eulerAnglesZ = 60 * resultType;
+            float eulerAnglesZ = 60 * slotIndex;
 
             // Adding 4 full turns (1440 degrees) makes the wheel spin visibly before it settles.
             // FastBeyond360 keeps the tween from taking the shortest path.
@@ -209,10 +209,10 @@ namespace Game
 
         private void ShowReward(string value)
         {
-            float param = 0;
-            // If the value can't be parsed, param stays 0 and a zero reward is shown.
-            float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out param);
-            UI.OpenPopupReward(RewardType.Money, param);
+            float amount = 0;
+            // If the value can't be parsed, amount stays 0 and a zero reward is shown.
+            float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out amount);
+            UI.OpenPopupReward(RewardType.Money, amount);
         }
     }
 }

@@ -200,8 +200,7 @@ namespace Game {
             }
             for (int i = 0; i < taskConfigs.Count; i++) {
                 if (i >= _taskItems.Count) {
-                    GameObject _collectItem = ResMan.Clone(G.Address.TaskItem, content);
-                    taskItem = UI.AddSubUI<GameTaskItem>(_collectItem);
+                    taskItem = UI.AddSubUI<GameTaskItem>(ResMan.Clone(G.Address.TaskItem, content));
                     taskItem._TaskCallBack = OnTaskCallBack;
                     _taskItems.Add(taskItem);
                 }

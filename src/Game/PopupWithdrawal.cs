@@ -86,8 +86,8 @@ namespace Game {
             int index = 0;
             _config = config;
 
-            foreach (WithdrawalItem dollItem in _withdrawItems) {
-                dollItem.Active = false;
+            foreach (WithdrawalItem withdrawalItem in _withdrawItems) {
+                withdrawalItem.Active = false;
             }
 
             // 拉宝奖励列表
@@ -119,8 +119,7 @@ namespace Game {
         private void CreateItem(WithdrawItem item, ref int index) {
             WithdrawalItem itemBar;
             if (index >= _withdrawItems.Count) {
-                GameObject _collectItem = ResMan.Clone(G.Address.WithdrawalItem, content);
-                itemBar = UI.AddSubUI<WithdrawalItem>(_collectItem);
+                itemBar = UI.AddSubUI<WithdrawalItem>(ResMan.Clone(G.Address.WithdrawalItem, content));
                 _withdrawItems.Add(itemBar);
             } else {
                 itemBar = _withdrawItems[index];

@@ -50,8 +50,7 @@ namespace Game {
         }
 
         private void CreateItem(WithdrawRecodeItem item) {
-            GameObject _collectItem = ResMan.Clone(G.Address.RecordItem, content);
-            RecordItem itemBar = UI.AddSubUI<RecordItem>(_collectItem);
+            RecordItem itemBar = UI.AddSubUI<RecordItem>(ResMan.Clone(G.Address.RecordItem, content));
             itemBar.InitData(item);
         }
     }
