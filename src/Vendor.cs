@@ -153,9 +153,9 @@ public class Vendor
             return;
         }
         // A missing "action" leaves this empty and matches no case; a missing "jsonData" leaves
-        // obj null, and each handler receives that null.
+        // payloadJson null, and each handler receives that null.
         string actionName = "";
-        string obj = null;
+        string payloadJson = null;
 
         if (jsonData.ContainsKey("action"))
         {
@@ -165,7 +165,7 @@ public class Vendor
         {
             // The payload is re-serialized to a string so that each handler can parse it into its
             // own typed class.
-            obj = jsonData["jsonData"].ToJson();
+            payloadJson = jsonData["jsonData"].ToJson();
         }
         Debug.Log("[Vendor] 读取ACTION: " + actionName + " </color>");
 
@@ -182,72 +182,72 @@ public class Vendor
                 break;
             case "redpacket_config":
                 {
-                    OnGetRedPacketConfigData(obj);
+                    OnGetRedPacketConfigData(payloadJson);
                 }
                 break;
             case "redpacket_got":
                 {
-                    OnGetRedPacketRewardData(obj);
+                    OnGetRedPacketRewardData(payloadJson);
                 }
                 break;
             case "withdraw_config":
                 {
-                    OnGetWithdrawConfigData(obj);
+                    OnGetWithdrawConfigData(payloadJson);
                 }
                 break;
             case "withdraw":
                 {
-                    OnGetWithdrawResult(obj);
+                    OnGetWithdrawResult(payloadJson);
                 }
                 break;
             case "withdraw_record":
                 {
-                    OnGetWithdrawRecordsData(obj);
+                    OnGetWithdrawRecordsData(payloadJson);
                 }
                 break;
             case "wxbind":
                 {
-                    OnGetWXBindData(obj);
+                    OnGetWXBindData(payloadJson);
                 }
                 break;
             case "task_reward":
                 {
-                    OnGetTaskReportData(obj);
+                    OnGetTaskRewardData(payloadJson);
                 }
                 break;
             case "lucky_result":
                 {
-                    OnGetLuckyDrawResult(obj);
+                    OnGetLuckyDrawResult(payloadJson);
                 }
                 break;
             case "toast":
                 {
-                    OnGetToastData(obj);
+                    OnGetToastData(payloadJson);
                 }
                 break;
             case "withdraw_redot":
                 {
-                    OnGetWithdrawRedotData(obj);
+                    OnGetWithdrawRedotData(payloadJson);
                 }
                 break;
             case "task_redot":
                 {
-                    OnGetTaskRedotData(obj);
+                    OnGetTaskRedotData(payloadJson);
                 }
                 break;
             case "luckydraw_config":
                 {
-                    OnGetLuckyrawData(obj);
+                    OnGetLuckyrawData(payloadJson);
                 }
                 break;
             case "rotary_table_reward":
                 {
-                    OnGetRotaryLuckyReward(obj);
+                    OnGetRotaryLuckyReward(payloadJson);
                 }
                 break;
             case "sign_in_reward":
                 {
-                    OnGetSignInReward(obj);
+                    OnGetSignInReward(payloadJson);
                 }
                 break;
         }
@@ -379,12 +379,12 @@ public class Vendor
         // empty. The config handler is not invoked.
         if (data == null || !data.Success)
         {
-            string s = data?.msg;
-            if (string.IsNullOrEmpty(s))
+            string message = data?.msg;
+            if (string.IsNullOrEmpty(message))
             {
-                s = "网络错误，领取红包失败！";
+                message = "网络错误，领取红包失败！";
             }
-            UIMan.Instance.Toast(s, 0, 0, null);
+            UIMan.Instance.Toast(message, 0, 0, null);
             return;
         }
         // This check is always true at this point, because the failure branch above returns.
@@ -582,7 +582,7 @@ public class Vendor
         DalladexBusiSDK.GetTaskReward(K_TASKTYPE_ACHIEVEMENT, taskId);
     }
 
-    private void OnGetTaskReportData(string json)
+    private void OnGetTaskRewardData(string json)
     {
         TaskRewardData data = TaskRewardData.Parse(json);
         if (data != null)
@@ -672,21 +672,21 @@ public class Vendor
         // The SDK returns a comma-separated list. For example, "100,abc,300" gives [100, 300];
         // entries that fail to parse are skipped. A null or empty string returns null, not an
         // empty list.
-        string str = DalladexBusiSDK.GetLuckyDrawData();
-        if (!string.IsNullOrEmpty(str))
+        string luckyData = DalladexBusiSDK.GetLuckyDrawData();
+        if (!string.IsNullOrEmpty(luckyData))
         {
-            string[] strArray = str.Split(',');
+            string[] parts = luckyData.Split(',');
 
             // Split never returns null or an empty array, so this branch always runs once the
             // string is non-empty.
-            if (strArray != null && strArray.Length > 0)
+            if (parts != null && parts.Length > 0)
             {
-                List<long> result = new List<long>(strArray.Length);
+                List<long> result = new List<long>(parts.Length);
 
-                foreach (string s in strArray)
+                foreach (string part in parts)
                 {
                     long value;
-                    if (long.TryParse(s, out value))
+                    if (long.TryParse(part, out value))
                     {
                         result.Add(value);
                     }

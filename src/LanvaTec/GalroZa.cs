@@ -343,11 +343,11 @@ namespace LanvaTec
 		/// 获取静态string
 		/// </summary>
 		public static string GetStaticString(string key) {
-			string count = "";
+			string value = "";
 			if (null != Wrapper) {
-				count = Wrapper.GetStaticString(key);
+				value = Wrapper.GetStaticString(key);
 			}
-			return count;
+			return value;
 		}
 
 		/// <summary>
@@ -656,10 +656,10 @@ namespace LanvaTec
 			Log.D("--[SDK] get callback: " + jsonData);
 			// Malformed JSON makes ToObject throw, and the exception propagates out of this
 			// handler.
-			Dalladex.LitJson.JsonData obj = Dalladex.LitJson.JsonMapper.ToObject(jsonData);
+			Dalladex.LitJson.JsonData message = Dalladex.LitJson.JsonMapper.ToObject(jsonData);
 			string action = "";
-			if (obj.ContainsKey("action")) {
-				action = obj["action"].ToString();
+			if (message.ContainsKey("action")) {
+				action = message["action"].ToString();
 			}
 			
 			if (!string.IsNullOrEmpty(action)) {
@@ -748,17 +748,17 @@ namespace LanvaTec
 		public static int DateToTimeStamp(DateTime time) {
 			// The epoch is shifted by the local offset, so a local DateTime yields Unix seconds.
 			// In UTC+8 the reference is 08:00 on the epoch day, and 08:00:10 local gives 10.
-			DateTime now = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
+			DateTime epoch = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
 			// The int result overflows once the count exceeds 2147483647 seconds.
-			return (int)(time - now).TotalSeconds;
+			return (int)(time - epoch).TotalSeconds;
 		}
 		
 		/// <summary>
 		/// 转换时间类型为时间戳（decimal - 毫秒级）
 		/// </summary>
 		public static long DateToTimeStampMilliseconds(DateTime time) {
-			DateTime now = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
-			return (long)(time - now).TotalMilliseconds;
+			DateTime epoch = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
+			return (long)(time - epoch).TotalMilliseconds;
 		}
 		
 		/// <summary>
@@ -783,8 +783,7 @@ namespace LanvaTec
 		/// SDK 初始化完成后才能获取这个值
 		/// </summary>
 		public static WXUserInfo GetWXUserInfo() {
-			string dataString = GalroZa.Instance.Wrapper?.GetUserInfo();
-			return WXUserInfo.Parse(dataString);
+			return WXUserInfo.Parse(GalroZa.Instance.Wrapper?.GetUserInfo());
 		}
 
 		/// <summary>
@@ -793,9 +792,9 @@ namespace LanvaTec
 		public static DateTime GetServerTime() {
 			// The stamp is read as milliseconds. A value of 0 or less (no wrapper, or a wrapper
 			// returning 0) falls back to the local clock.
-			var t = GetServerTimeStamp();
-			if (t > 0) {
-				return TimeStampToDate(t);
+			var stamp = GetServerTimeStamp();
+			if (stamp > 0) {
+				return TimeStampToDate(stamp);
 			}
 			return System.DateTime.Now;
 		}

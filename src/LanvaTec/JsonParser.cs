@@ -14,8 +14,7 @@ namespace LanvaTec
 			}
 
 			try {
-				T value = Dalladex.LitJson.JsonMapper.ToObject<T>(json);
-				return value;
+				return Dalladex.LitJson.JsonMapper.ToObject<T>(json);
 			}
 			catch (System.Exception e) {
 				Debug.Log(e.Message);
@@ -42,8 +41,7 @@ namespace LanvaTec
 			}
 
 			try {
-				var value = Dalladex.LitJson.JsonMapper.ToObject(json);
-				return value;
+				return Dalladex.LitJson.JsonMapper.ToObject(json);
 			}
 			catch (System.Exception e) {
 				Debug.Log(e.Message);

@@ -35,14 +35,14 @@ namespace LanvaTec.Android
 	        if (!_installed) return;
 	        
 	        var methodName = "showAd";
-	        var p = new Dictionary<string , string>();
+	        var adParams = new Dictionary<string , string>();
 	        // ad_id and ad_source both carry source.
-	        p["ad_id"] = source;
-	        p["ad_source"] = source;
+	        adParams["ad_id"] = source;
+	        adParams["ad_source"] = source;
 	        // ad_type is taken from ADTypeToKey without the empty-key check the iOS path makes.
-	        p["ad_type"] = DalladexAdSDK.ADTypeToKey(type);
+	        adParams["ad_type"] = DalladexAdSDK.ADTypeToKey(type);
 	        // The native method receives one JSON string holding the three keys.
-	        _javaXSAdSdk.CallStatic(methodName , JsonMapper.ToJson(p));
+	        _javaXSAdSdk.CallStatic(methodName , JsonMapper.ToJson(adParams));
         }
         
         public void ShowBanner(AdType type , string source = "") {
@@ -52,8 +52,8 @@ namespace LanvaTec.Android
 	        var methodName = "onGameWindowShow";
 	        // Banner maps to 0 and every other type to 1. HideBanner uses the same mapping, so
 	        // show and close calls pair up.
-	        var t = type == AdType.Banner ? 0 : 1;
-	        _javaXSAdSdk.CallStatic(methodName , source , t);
+	        var windowType = type == AdType.Banner ? 0 : 1;
+	        _javaXSAdSdk.CallStatic(methodName , source , windowType);
         }
         
         public void HideBanner(AdType type , string source = "") {
@@ -61,8 +61,8 @@ namespace LanvaTec.Android
 
 	        Log.D(string.Format("--- Android::[HideBanner]: {0} : {1}" , type , source));
 	        var methodName = "onGameWindowClose";
-	        var t = type == AdType.Banner ? 0 : 1;
-	        _javaXSAdSdk.CallStatic(methodName , source , t);
+	        var windowType = type == AdType.Banner ? 0 : 1;
+	        _javaXSAdSdk.CallStatic(methodName , source , windowType);
         }
     }
 }
