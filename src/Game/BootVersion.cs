@@ -18,8 +18,8 @@ namespace Game {
             BootVersion bootVersion = null;
             try {
                 bootVersion = JsonUtility.FromJson<BootVersion>(json);
-            } catch (Exception arg) {
-                Console.WriteLine(arg);
+            } catch (Exception ex) {
+                Console.WriteLine(ex);
             }
             return bootVersion;
         }

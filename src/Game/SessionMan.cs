@@ -7,7 +7,7 @@ namespace Game
     public class SessionMan : GSingleton<SessionMan>
     {
         private double _startupSec;
-        private double _runningSec;
+        private double _lastTickSec;
         public static Action<float> OnSecondEvent;
         /// <summary>
         /// Seconds since Init, in real time, so pausing or time scale does not affect it.
@@ -17,7 +17,7 @@ namespace Game
         public void Init()
         {
             _startupSec = Time.realtimeSinceStartupAsDouble;
-            _runningSec = Time.realtimeSinceStartupAsDouble;
+            _lastTickSec = Time.realtimeSinceStartupAsDouble;
         }
 
         /// <summary>
@@ -26,11 +26,11 @@ namespace Game
         /// </summary>
         public void OnUpdate()
         {
-            var diff = Time.realtimeSinceStartupAsDouble - _runningSec;
+            var diff = Time.realtimeSinceStartupAsDouble - _lastTickSec;
             if (diff > 1)
             {
                 OnSecondEvent?.Invoke((float)diff);
-                _runningSec = Time.realtimeSinceStartupAsDouble;
+                _lastTickSec = Time.realtimeSinceStartupAsDouble;
             }
         }
 

@@ -6,7 +6,7 @@ namespace Game
 {
     public class SpriteMan : GSingleton<SpriteMan>
     {
-        private SpriteAtlas _spriteAtlas;
+        private SpriteAtlas _headAtlas;
         private SpriteAtlas _roomFurnitureAtlas;
         private SpriteAtlas _commonAtlas;
 
@@ -16,11 +16,11 @@ namespace Game
         /// </summary>
         public Sprite GetHeadIcon(string headIcon)
         {
-            if (_spriteAtlas == null)
+            if (_headAtlas == null)
             {
-                _spriteAtlas = ResMan.LoadSpriteAtlas(G.Address.HeadSpriteAtlas);
+                _headAtlas = ResMan.LoadSpriteAtlas(G.Address.HeadSpriteAtlas);
             }
-            return _spriteAtlas.GetSprite(headIcon);
+            return _headAtlas.GetSprite(headIcon);
         }
 
         public Sprite GetFurnitureIcon(string name)

@@ -49,18 +49,16 @@ namespace Game
         private static IEnumerator GetUrlSprite(Image target, string url)
         {
             //url 获取其他头像
-            UnityWebRequest wr = new UnityWebRequest(url);
-            DownloadHandlerTexture texD1 = new DownloadHandlerTexture(true);
-            wr.downloadHandler = texD1;
-            yield return wr.SendWebRequest();
-            if (!wr.isNetworkError)
+            UnityWebRequest request = new UnityWebRequest(url);
+            DownloadHandlerTexture textureHandler = new DownloadHandlerTexture(true);
+            request.downloadHandler = textureHandler;
+            yield return request.SendWebRequest();
+            if (!request.isNetworkError)
             {
-                Texture2D t = texD1.texture;
-                var rect = new Rect(0, 0, t.width, t.height);
-                Sprite newSprite = Sprite.Create(t, rect, new Vector2(0.5f, 0.5f));
-                target.sprite = newSprite;
+                Texture2D texture = textureHandler.texture;
+                target.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             }
-            wr.Dispose();
+            request.Dispose();
         }
 
         private static Material grayMaterial;

@@ -104,8 +104,7 @@ namespace Game
                 {
                     try
                     {
-                        var data = JsonMapper.ToObject<UserData>(json);
-                        return ValidateData(data);
+                        return ValidateData(JsonMapper.ToObject<UserData>(json));
                     }
                     catch (System.Exception ex)
                     {

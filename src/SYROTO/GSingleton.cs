@@ -6,7 +6,7 @@ namespace SYROTO
     {
         private static T _instance = null;
 
-        static object _obj = new object();
+        static object _lock = new object();
 
         public static T Instance
         {
@@ -14,7 +14,7 @@ namespace SYROTO
             {
                 // The lock is taken on every access, so only one instance is created even when
                 // threads race on first use.
-                lock (_obj)
+                lock (_lock)
                 {
                     if (_instance == null)
                     {

@@ -192,7 +192,7 @@ namespace UnityEngine
         internal static void ClearCache() => _cache.Clear();
     }
 
-    // Builds prefab templates and data objects from the JSON layouts (see the shared contract).
+    // Builds prefab templates and data objects from the JSON layouts in src/Resources.
     internal static class LayoutBuilder
     {
         private static Dictionary<string, Type> _types;

@@ -22,12 +22,12 @@ namespace SYROTO.Variables
         public bool TryGet<T>(string name, out T result)
         {
             result = default;
-            var v = values?.Find(x => x != null && x.name == name);
-            if (v == null)
+            var variable = values?.Find(x => x != null && x.name == name);
+            if (variable == null)
             {
                 return false;
             }
-            result = Convert<T>(v.value);
+            result = Convert<T>(variable.value);
             return true;
         }
 
@@ -43,8 +43,8 @@ namespace SYROTO.Variables
             var type = typeof(T);
             if (value is object[] arr)
             {
-                float F(int i) => i < arr.Length ? System.Convert.ToSingle(arr[i]) : (type == typeof(Color) ? 1f : 0f);
-                if (type == typeof(Color)) return (T)(object)new Color(F(0), F(1), F(2), F(3));
+                float Channel(int i) => i < arr.Length ? System.Convert.ToSingle(arr[i]) : (type == typeof(Color) ? 1f : 0f);
+                if (type == typeof(Color)) return (T)(object)new Color(Channel(0), Channel(1), Channel(2), Channel(3));
             }
             if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(type))
             {
