@@ -280,8 +280,7 @@ public class Vendor
 
     public void GetRedPacketConfig(RedPacketType type)
     {
-        int sourceId = 0;
-        sourceId = GetSourceId(type);
+        int sourceId = GetSourceId(type);
         // Unknown types map to -1, and unset source ids are 0 or less; in both cases no request is
         // sent, and the config handler is never called.
         if (sourceId > 0)
